@@ -1,0 +1,28 @@
+using Library.GUIControls;
+using System.Windows.Controls;
+using Library.WPF.Utils;
+using System.Windows.Media.Animation;
+using UMF.WPFUI.Framework;
+
+namespace ALNEVIO.JaldaVia.Framework.UI.View
+{
+    public partial class OutOfBrowserMessageView : UserControl, IOutOfBrowserMessageView
+    {
+        public OutOfBrowserMessageView()
+        {
+            this.InitializeComponent();
+        }
+
+        #region IView Members
+    
+        /// <summary>
+        /// Interface DataContext and control DataContext are one property.
+        /// </summary>
+        object IView.DataContext {
+            get { return base.DataContext; }
+            set { base.DataContext = value; }
+        }
+
+        #endregion
+    }
+}
