@@ -7,11 +7,8 @@ using System.Windows.Controls;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.Controllers;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using Telerik.Windows.Controls;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Messages;
 using ALNEVIO.JaldaVia.Framework;
-using Library.Data;
 using DataRepositoryShared;
-using Library.DataProxy.Implementation;
 using Library.DataRepositoryShared;
 
 using ALNEVIO.JaldaVia.Data.Client.Model;

@@ -81,7 +81,7 @@ namespace ALNEVIO.JaldaVia.Framework
                 // Takes the first file starting with "Definition" in the local models folder; a
                 // missing folder throws and is swallowed, leaving masterFile null so the JSON
                 // export stays hidden.
-                masterFile = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Contoso Software\RS Production\Data\Local models", "Definition*").FirstOrDefault();
+                masterFile = Directory.GetFiles(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + @"\Contoso Software\RS Production\Data\Local models", "Definition*").FirstOrDefault();
             }
             catch (Exception)
             {

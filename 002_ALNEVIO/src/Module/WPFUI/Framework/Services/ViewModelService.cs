@@ -1,7 +1,5 @@
 using ALNEVIO.JaldaVia.Framework.Data.Model;
-using ALNEVIO.JaldaVia.Framework.Exceptions;
 using ALNEVIO.JaldaVia.Framework.Infrastructure;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Messages;
 using ALNEVIO.JaldaVia.Framework.UI.Controls;
 using ALNEVIO.JaldaVia.Framework.UI.Messages;
 using ALNEVIO.JaldaVia.Framework.UI.Model;

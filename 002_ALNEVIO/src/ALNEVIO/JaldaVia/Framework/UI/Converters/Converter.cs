@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using ALNEVIO.JaldaVia.Framework.UI.Command;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using ALNEVIO.JaldaVia.Utils.Time;
 using System;

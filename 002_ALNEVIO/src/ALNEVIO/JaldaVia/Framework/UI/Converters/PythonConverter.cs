@@ -1,8 +1,5 @@
 using System;
-using Common.DataModel.DataItem;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
-using ALNEVIO.JaldaVia.Framework.UI.Server.Python;
-using Lib.Scripting;
 using Environment = ALNEVIO.JaldaVia.Framework.UI.Model.Environment;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.Converters

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Data;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
-using ALNEVIO.JaldaVia.Framework.UI.Server.XML;
 using ALNEVIO.JaldaVia.Framework.UI.Services;
 using ALNEVIO.JaldaVia.Utils;
 using Environment = ALNEVIO.JaldaVia.Framework.UI.Model.Environment;

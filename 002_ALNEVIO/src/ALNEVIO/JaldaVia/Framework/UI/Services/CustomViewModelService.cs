@@ -7,8 +7,8 @@ namespace ALNEVIO.JaldaVia.Framework.UI.Services
 {
     public class CustomViewModelService : ICustomViewModelService
     {
-        public CustomViewModelService(Data.Model.IDataModel model, Infrastructure.ILog log,
-            Model.IEnvironment environment, Microsoft.Practices.Unity.IUnityContainer container)
+        public CustomViewModelService(Framework.Data.Model.IDataModel model, Infrastructure.ILog log,
+            Model.IEnvironment environment, Unity.IUnityContainer container)
         {
             _model = model;
             _log = log;
@@ -16,15 +16,15 @@ namespace ALNEVIO.JaldaVia.Framework.UI.Services
             _container = container;
         }
         
-        Data.Model.IDataModel _model;
+        Framework.Data.Model.IDataModel _model;
         Infrastructure.ILog _log;
 
         Model.IEnvironment _environment;
 
-        Microsoft.Practices.Unity.IUnityContainer _container;
+        Unity.IUnityContainer _container;
 
         
-        public object CreateViewModel(Data.Model.IRSProxyItem customPageItem)
+        public object CreateViewModel(Framework.Data.Model.IRSProxyItem customPageItem)
         {
             dynamic item = customPageItem;
 

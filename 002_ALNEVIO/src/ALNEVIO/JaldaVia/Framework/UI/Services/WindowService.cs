@@ -1,10 +1,8 @@
 using System;
 using ALNEVIO.JaldaVia.Framework.UI;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
-using ALNEVIO.JaldaVia.Composition;
 using Microsoft.Practices.Unity;
 using System.Windows;
-using ALNEVIO.JaldaVia.Modules.Framework.UI.ViewModel;
 using Telerik.Windows.Controls.Animation;
 using ALNEVIO.JaldaVia.Utils;
 using ALNEVIO.JaldaVia.Framework.UI.Resources;
@@ -13,7 +11,6 @@ using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
-using ALNEVIO.JaldaVia.Data.Common;
 
 
 namespace ALNEVIO.JaldaVia.Framework.UI.Services

@@ -1,7 +1,4 @@
 using ALNEVIO.JaldaVia.Modules.OfficeTools.Helpers;
-using Library.GUIControls;
-using Library.MasterStorage;
-using Library.WPF.Utils;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
@@ -13,7 +10,6 @@ using ActiproSoftware.Text.Languages.Python.Reflection;
 using ActiproSoftware.Text.Languages.Python.Reflection.Implementation;
 using ActiproSoftware.Text.Parsing;
 using Telerik.Windows.Controls;
-using UMF.WPFUI.Framework;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.View
 {

@@ -1,9 +1,6 @@
-using Library.GUIControls;
-using Library.WPF.Utils;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using UMF.WPFUI.Framework;
 using System.Windows.Media.Animation;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.View

@@ -1,8 +1,5 @@
-using Library.GUIControls;
 using System.Windows.Controls;
-using Library.WPF.Utils;
 using System.Windows.Media.Animation;
-using UMF.WPFUI.Framework;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.View
 {

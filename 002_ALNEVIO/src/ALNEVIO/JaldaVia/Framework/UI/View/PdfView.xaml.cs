@@ -1,12 +1,8 @@
-using Library.GUIControls;
-using Library.MasterStorage;
-using Library.WPF.Utils;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Telerik.Windows.Controls;
-using UMF.WPFUI.Framework;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.View
 {

@@ -1,7 +1,5 @@
-using Library.GUIControls;
 using System;
 using Telerik.Windows.Controls;
-using UMF.WPFUI.Framework;
 namespace ALNEVIO.JaldaVia.Framework.UI.View
 {
     /// <summary>

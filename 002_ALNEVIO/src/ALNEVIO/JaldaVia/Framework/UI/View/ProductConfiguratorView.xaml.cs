@@ -1,12 +1,8 @@
 using ALNEVIO.JaldaVia.Framework.UI.Controls;
-using Library.GUIControls;
-using Library.MasterStorage;
-using Library.WPF.Utils;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Telerik.Windows.Controls;
-using UMF.WPFUI.Framework;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.View
 {

@@ -14,10 +14,6 @@ using ActiproSoftware.Text.Parsing.Implementation;
 using Telerik.Windows.Controls;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.Helpers;
 using System.IO;
-using Library.WPF.Utils;
-using ThinkSharp.FeatureTour.Common;
-using Library.GUIControls;
-using UMF.WPFUI.Framework;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.View
 {

@@ -11,15 +11,9 @@ using GalaSoft.MvvmLight;
 using ALNEVIO.JaldaVia.Framework.UI.Data;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.UI.Services;
-using Library.Interface;
-using Library.WPF;
 using Microsoft.Practices.Unity;
-using Module.WPFUI.Framework.Common;
-using Module.WPFUI.Framework.UI.Data;
 using Module.WPFUI.Framework.UI.Helpers;
-using Prism.Events;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.TransitionEffects;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.View
 {

@@ -2,10 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media.Animation;
-using ThinkSharp.FeatureTour.Common;
-using Library.GUIControls;
 using System.Diagnostics;
-using UMF.WPFUI.Framework;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.View
 {

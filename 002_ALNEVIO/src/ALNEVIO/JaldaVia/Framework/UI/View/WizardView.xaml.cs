@@ -1,11 +1,7 @@
-using Library.GUIControls;
-using Library.MasterStorage;
-using Library.WPF.Utils;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Telerik.Windows.Controls;
-using UMF.WPFUI.Framework;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.View
 {

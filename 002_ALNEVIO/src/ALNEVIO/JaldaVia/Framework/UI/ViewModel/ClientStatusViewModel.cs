@@ -7,7 +7,6 @@ using ALNEVIO.JaldaVia.Utils.Time;
 using System.Windows.Media;
 using ALNEVIO.JaldaVia.Framework.Infrastructure;
 using ALNEVIO.JaldaVia.Framework.Infrastructure.Threading;
-using ALNEVIO.JaldaVia.Module.ClientFramework;
 using System.Runtime.CompilerServices;
 using DataRepositoryShared.Syncronization.RSClient;
 

@@ -1,18 +1,14 @@
 using NLog;
 using NLog.Config;
 using NLog.Targets;
-using CommonInterfaces;
-using ALNEVIO.JaldaVia.Framework.Actor.Services.Python;
 using ALNEVIO.JaldaVia.Utils.Time;
 using GalaSoft.MvvmLight.Command;
 using System.Collections.Generic;
 using ActiproSoftware.Text;
 using ActiproSoftware.Text.Implementation;
 using ActiproSoftware.Text.Languages.Python.Reflection;
-using ActiproSoftware.Text.Languages.Python.Reflection.Analyzers.Runtime;
 using ActiproSoftware.Text.Languages.Python.Implementation;
 using System.Collections.Concurrent;
-using RSP.Repository.Model;
 using System.Windows;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel

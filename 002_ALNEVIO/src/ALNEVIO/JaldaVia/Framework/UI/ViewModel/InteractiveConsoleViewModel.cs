@@ -12,7 +12,6 @@ using ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel;
 using Library.DataProxy;
 using Microsoft.CSharp.RuntimeBinder;
 using Microsoft.Practices.Unity;
-using Module.ScriptConsole;
 using NLog;
 using System;
 using System.Collections;

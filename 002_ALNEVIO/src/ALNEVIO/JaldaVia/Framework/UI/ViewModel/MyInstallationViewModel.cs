@@ -13,7 +13,6 @@ using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.UI.Services;
 using ALNEVIO.JaldaVia.Framework.UI.View;
 using GalaSoft.MvvmLight.Command;
-using Telerik.Windows.Controls.Navigation;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
 {

@@ -24,7 +24,6 @@ using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Framework.Data;
 using Library.DataProxy;
 using Library.DataProxy.Helpers;
-using ALNEVIO.JaldaVia.Framework.Data.Model.EntityExtensions;
 using ALNEVIO.JaldaVia.Framework.Infrastructure.Threading;
 using ALNEVIO.JaldaVia.Framework.Scripting;
 using Library.DataRepositoryShared;

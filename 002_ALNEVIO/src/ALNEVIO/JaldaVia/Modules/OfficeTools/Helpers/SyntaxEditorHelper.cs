@@ -1,10 +1,5 @@
 using ActiproSoftware.Text.Implementation;
-using ActiproSoftware.Text.Languages.DotNet;
-using ActiproSoftware.Text.Languages.Xml;
-using ActiproSoftware.Text.Languages.Xml.Highlighter;
-using ActiproSoftware.Text.Parsing.TagClassification;
 using ActiproSoftware.Windows.Controls.SyntaxEditor;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Settings;
 using ALNEVIO.JaldaVia.Framework.UI.Data;
 using ALNEVIO.JaldaVia.Framework.UI.Services;
 using System;

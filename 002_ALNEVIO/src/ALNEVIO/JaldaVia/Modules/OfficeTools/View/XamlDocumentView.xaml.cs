@@ -2,7 +2,6 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.View
 {
     using Telerik.Windows.Controls;
     using System.Windows;
-    using Telerik.Windows.Documents;
     using System.Windows.Controls;
     using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 

@@ -94,7 +94,7 @@ namespace Module.WPFUI.Framework.UI.ViewModel
                     formData.FormVersion = form.ActiveJayout;
                     formData.ChildView = XamlService.Load(producer.ViewContent.Value);
                     formData.FormView = GetView(form, ProducingUnit);
-                    formData.View = Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<ICustomPageView>(environment.Container);
+                    formData.View = Unity.UnityContainerExtensions.Resolve<ICustomPageView>(environment.Container);
                     // Initialisation runs after View is resolved so it sees the page view.
                     formData.Initialize(environment.Container);
                     formVM = formData;

@@ -1,4 +1,3 @@
-using ALNEVIO.JaldaVia.Framework.IO.Services;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using Microsoft.Practices.Unity;
 using System;

@@ -55,7 +55,7 @@ namespace Module.WPFUI.Framework.UI.ViewModel
 
         public bool FetchingData { get => fetchingData; }
 
-        public object CurrentSession
+        public dynamic CurrentSession
         {
             get { return currentSession; }
             set

@@ -2,7 +2,6 @@ using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ALNEVIO.JaldaVia.Framework.UI.Command;
 using System.Windows;
 using System.Windows.Controls;
 using Library.DataProxy.Model;

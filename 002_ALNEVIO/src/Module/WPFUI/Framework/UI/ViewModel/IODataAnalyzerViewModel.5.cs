@@ -5,14 +5,7 @@ namespace Module.WPFUI.Framework.UI.ViewModel
 {
     public partial class IODataAnalyzerViewModel : ViewModelBase
     {
-        private object selectedIOInput;
-        public dynamic SelectedIOInput { get; set; }
-
         #region Calculation functions
-        private double lastValue;
-        private bool currentState;
-        private int currentStateCount;
-
         /// <summary>
         /// Samples are modified in place, so the returned list holds the same objects as oldList.
         /// </summary>

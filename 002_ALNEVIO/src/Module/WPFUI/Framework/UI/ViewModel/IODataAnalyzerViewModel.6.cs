@@ -8,8 +8,6 @@ namespace Module.WPFUI.Framework.UI.ViewModel
 {
     public partial class IODataAnalyzerViewModel : ViewModelBase
     {
-        private object selectedIOInput;
-
         private double CalculateModifiedData(SampleDataValue sample, dynamic selectedIOInput, List<SampleDataValue> allSamples)
         {
             double result = GetValueFromSample(sample, selectedIOInput);

@@ -1,4 +1,3 @@
-using Module.WPFUI.Framework.Properties;
 using System;
 using System.Collections.Generic;
 

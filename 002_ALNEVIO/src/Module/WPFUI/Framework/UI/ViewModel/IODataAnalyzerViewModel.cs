@@ -5,7 +5,6 @@ using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using Microsoft.Practices.Unity;
 using NLog;
-using Telerik.Windows.Controls.Docking;
 
 
 namespace Module.WPFUI.Framework.UI.ViewModel
@@ -17,7 +16,7 @@ namespace Module.WPFUI.Framework.UI.ViewModel
 
         private dynamic selectedIOInterface = null;
         private object selectedIOInput = null;
-        private object currentSession = null;
+        private dynamic currentSession = null;
 
         public ICommand SetIOInterfaceInputCommand { get; set; }
         public ICommand StartSessionCommand { get; set; }

@@ -149,7 +149,7 @@ namespace Module.WPFUI.Framework.UI.ViewModel
         private bool powerVisible;
         private int view;
 
-        public PowerAnalyzerViewModel(Microsoft.Practices.Unity.IUnityContainer container, IEnvironment environment)
+        public PowerAnalyzerViewModel(Unity.IUnityContainer container, IEnvironment environment)
             : base(container)
         {
             this.container = container;

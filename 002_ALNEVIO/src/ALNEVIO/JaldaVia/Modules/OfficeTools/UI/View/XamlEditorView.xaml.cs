@@ -8,10 +8,6 @@ using ActiproSoftware.Windows.Controls.SyntaxEditor;
 using ActiproSoftware.Text.Implementation;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.Helpers;
 
-using ActiproSoftware.Skins.OfficeVista;
-using ActiproSoftware.Text.Languages.DotNet;
-using ActiproSoftware.Windows;
-using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.View
 {

@@ -1,7 +1,3 @@
-using ALNEVIO.JaldaVia.Framework.Base;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Environment;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Log;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Settings;
 using ALNEVIO.JaldaVia.Framework.Infrastructure.Threading;
 using ALNEVIO.JaldaVia.Framework.UI.Data;
 using ALNEVIO.JaldaVia.Framework.UI.Model;

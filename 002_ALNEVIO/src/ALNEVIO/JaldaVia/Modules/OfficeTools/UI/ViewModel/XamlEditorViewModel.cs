@@ -1,8 +1,5 @@
 using ALNEVIO.JaldaVia.Framework.Data;
 using ALNEVIO.JaldaVia.Framework.Infrastructure;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Environment;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Log;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Settings;
 using ALNEVIO.JaldaVia.Framework.Infrastructure.Threading;
 using ALNEVIO.JaldaVia.Framework.UI;
 using ALNEVIO.JaldaVia.Framework.UI.Data;
@@ -20,10 +17,6 @@ using ALNEVIO.JaldaVia.Framework.UI.Services.Xaml;
 using System.Windows;
 using DataRepositoryShared;
 using System.Windows.Input;
-using DataRepositoryShared.Model;
-using static DataRepositoryShared.DataRepositorySharedHelper;
-using ALNEVIO.JaldaVia.Framework.Base;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Messages;
 using GalaSoft.MvvmLight.Messaging;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 

@@ -1,7 +1,4 @@
 using ALNEVIO.JaldaVia.Framework.Data;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Environment;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Log;
-using ALNEVIO.JaldaVia.Framework.Infrastructure.Settings;
 using ALNEVIO.JaldaVia.Framework.Infrastructure.Threading;
 using ALNEVIO.JaldaVia.Framework.UI;
 using ALNEVIO.JaldaVia.Framework.UI.Data;
@@ -18,9 +15,6 @@ using GalaSoft.MvvmLight;
 using ALNEVIO.JaldaVia.Framework.UI.Services.Xaml;
 using System.Windows;
 using DataRepositoryShared;
-using DataRepositoryShared.Model;
-using static DataRepositoryShared.DataRepositorySharedHelper;
-using ALNEVIO.JaldaVia.Framework.Base;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
 {

@@ -1,0 +1,8 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Data.Client.Model
+{
+    public class ArticleData
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework
+{
+    public enum ApplicationType
+    {
+        Operator,
+        IntegrationServer
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+
+namespace ALNEVIO.JaldaVia.Framework.Data.Model
+{
+    public interface IDataModel
+    {
+        dynamic GetItem(Guid id);
+
+        dynamic GetItem(Guid entityTypeID, Guid id, bool b = true);
+
+        IEnumerable<IRSProxyItem> GetItems(Guid entityTypeID, bool b);
+
+        dynamic CreateNew(Guid entityTypeID, object viewModel = null);
+
+        void Save(IRSProxyItem item);
+
+        void ImportEntitiesFromXML(string xml, List<IRSProxyItem> parts);
+    }
+}

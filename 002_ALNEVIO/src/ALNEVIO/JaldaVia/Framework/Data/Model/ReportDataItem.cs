@@ -1,0 +1,9 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.Data.Model
+{
+    public class ReportDataItem
+    {
+        public object Payload { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework
+{
+    public interface IJaldaViaApplication
+    {
+        void CloseApplication(bool b);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework
+{
+    public interface IOfficeToolsModule
+    {
+        IUnityContainer Container { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.Infrastructure.Event
+{
+    public class ContinuousTaskResult
+    {
+        public object Result { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.Infrastructure
+{
+    public interface ITypeResolver
+    {
+        Type Resolve(string typeName);
+    }
+}

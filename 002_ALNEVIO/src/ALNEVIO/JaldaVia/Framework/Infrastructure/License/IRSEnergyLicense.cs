@@ -1,0 +1,9 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.Infrastructure.License
+{
+    public interface IRSEnergyLicense
+    {
+        int DataHistoryDays { get; }
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.Infrastructure.License
+{
+    public interface IRSMonitorIntegrationLicense
+    {
+    }
+}

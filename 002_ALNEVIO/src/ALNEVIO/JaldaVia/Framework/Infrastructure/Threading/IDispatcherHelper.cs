@@ -1,0 +1,9 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.Infrastructure.Threading
+{
+    public interface IDispatcherHelper
+    {
+        void Invoke(Action action);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using Library.DataProxy.Helpers;
+
+namespace ALNEVIO.JaldaVia.Framework
+{
+    public class SerializeHelper : ISerializeHelper
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
+
+namespace ALNEVIO.JaldaVia.Framework.UI.Controls
+{
+    public interface IThumbnailViewModel : IViewModelBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Windows.Controls;
+
+namespace ALNEVIO.JaldaVia.Framework.UI.Controls
+{
+    public class RSPage : UserControl
+    {
+    }
+}

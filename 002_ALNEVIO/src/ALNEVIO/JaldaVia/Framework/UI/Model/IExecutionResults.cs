@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace ALNEVIO.JaldaVia.Framework.UI.Model
+{
+    public interface IExecutionResults
+    {
+        IEnumerable<object> GetItems();
+    }
+}

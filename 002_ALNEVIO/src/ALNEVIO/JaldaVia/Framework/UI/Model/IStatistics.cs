@@ -1,0 +1,11 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.UI.Model
+{
+    public interface IStatistics
+    {
+        object CurrentItem { get; }
+
+        bool NotifyEnabled { get; set; }
+    }
+}

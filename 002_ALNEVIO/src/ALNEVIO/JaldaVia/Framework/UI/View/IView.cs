@@ -1,0 +1,9 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.UI.View
+{
+    public interface IView
+    {
+        object DataContext { get; set; }
+    }
+}

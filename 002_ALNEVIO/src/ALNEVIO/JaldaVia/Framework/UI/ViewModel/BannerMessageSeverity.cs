@@ -1,0 +1,11 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
+{
+    public enum BannerMessageSeverity
+    {
+        Mild,
+        Medium,
+        Severe
+    }
+}

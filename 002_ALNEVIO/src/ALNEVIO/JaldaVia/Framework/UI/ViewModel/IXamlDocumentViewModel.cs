@@ -1,0 +1,8 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
+{
+    public interface IXamlDocumentViewModel : IViewModelBase
+    {
+    }
+}

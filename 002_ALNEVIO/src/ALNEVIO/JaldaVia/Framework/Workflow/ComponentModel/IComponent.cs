@@ -1,0 +1,8 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.Workflow.ComponentModel
+{
+    public interface IComponent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.Workflow.ComponentModel
+{
+    public interface ISystemManager
+    {
+        IUnityContainer Container { get; }
+    }
+}

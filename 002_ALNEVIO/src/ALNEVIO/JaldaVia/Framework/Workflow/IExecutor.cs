@@ -1,0 +1,9 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.Workflow
+{
+    public interface IExecutor
+    {
+        void Execute(object component);
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Windows.Controls;
+using ALNEVIO.JaldaVia.Framework.Data.Model;
+using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
+
+namespace ALNEVIO.JaldaVia.Modules.OfficeTools.Controllers
+{
+    public interface IWindowController
+    {
+        void ShowEditViewPopup(IRSProxyItem item, Action<object> windowClosed = null);
+
+        void ShowViewPopup(IViewModelBase viewModel, bool isModal = false, string title = "", Action afterCloseCallback = null, ContentControl owner = null, object icon = null, int width = 800, int height = 600, bool disposeOnClose = true, IRSProxyItem documentationItem = null, bool openInNewTab = false);
+    }
+}

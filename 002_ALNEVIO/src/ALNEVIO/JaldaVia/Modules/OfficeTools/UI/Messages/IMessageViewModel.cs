@@ -1,0 +1,9 @@
+using System;
+using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
+
+namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.Messages
+{
+    public interface IMessageViewModel : IViewModelBase
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.View
+{
+    public interface IXamlLoadErrorsView
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
+
+namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
+{
+    public interface IEditViewModel : IViewModelBase
+    {
+        object ChildView { set; }
+    }
+}

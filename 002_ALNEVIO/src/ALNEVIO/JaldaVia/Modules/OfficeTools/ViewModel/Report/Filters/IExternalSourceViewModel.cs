@@ -1,0 +1,8 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report.Filters
+{
+    public interface IExternalSourceViewModel
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Modules.OperatorTools
+{
+    public interface IOperatorToolsApplicationState
+    {
+    }
+}

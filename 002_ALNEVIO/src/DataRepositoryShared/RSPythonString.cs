@@ -1,0 +1,9 @@
+using System;
+
+namespace DataRepositoryShared
+{
+    public class RSPythonString
+    {
+        public string Value { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DataRepositoryShared
+{
+    public class RSXAMLString
+    {
+        public string Value { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DataRepositoryShared.Syncronization
+{
+    public interface IDataStore
+    {
+        event EventHandler<ServerVersionChangedEventArgs> ServerVersionChangedEvent;
+    }
+}

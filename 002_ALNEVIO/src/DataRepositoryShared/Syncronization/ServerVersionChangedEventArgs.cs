@@ -1,0 +1,8 @@
+using System;
+
+namespace DataRepositoryShared.Syncronization
+{
+    public class ServerVersionChangedEventArgs : EventArgs
+    {
+    }
+}

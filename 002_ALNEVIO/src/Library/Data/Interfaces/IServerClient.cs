@@ -1,0 +1,8 @@
+using System;
+
+namespace Library.Data.Interfaces
+{
+    public interface IServerClient
+    {
+    }
+}

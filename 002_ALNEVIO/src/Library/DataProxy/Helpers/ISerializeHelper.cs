@@ -1,0 +1,8 @@
+using System;
+
+namespace Library.DataProxy.Helpers
+{
+    public interface ISerializeHelper
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace ALNEVIO.JaldaVia.Framework.UI.Controls
+{
+    public class RSGrid : Control
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Library.Reports
+{
+    public interface IReportModel
+    {
+    }
+}

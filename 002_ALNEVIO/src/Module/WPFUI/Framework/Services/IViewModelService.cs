@@ -1,0 +1,8 @@
+using System;
+
+namespace Module.WPFUI.Framework.Services
+{
+    public interface IViewModelService
+    {
+    }
+}

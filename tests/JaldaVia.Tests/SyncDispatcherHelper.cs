@@ -1,0 +1,16 @@
+using System;
+using ALNEVIO.JaldaVia.Framework.Infrastructure.Threading;
+
+namespace JaldaVia.Tests
+{
+    /// <summary>
+    /// The tests' own UI thread: every action runs at once on the calling thread.
+    /// </summary>
+    public class SyncDispatcherHelper : IDispatcherHelper
+    {
+        public void Invoke(Action action)
+        {
+            action();
+        }
+    }
+}
