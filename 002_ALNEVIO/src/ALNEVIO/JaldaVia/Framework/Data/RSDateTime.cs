@@ -4,7 +4,16 @@ namespace ALNEVIO.JaldaVia.Framework.Data
 {
     public static class RSDateTime
     {
-        public static DateTime Now { get; set; }
+        /// <summary>
+        /// The current time in ServerTimeZone when one is set, else the local time.
+        /// </summary>
+        public static DateTime Now
+        {
+            get
+            {
+                return ServerTimeZone == null ? DateTime.Now : TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, ServerTimeZone);
+            }
+        }
 
         public static TimeZoneInfo ServerTimeZone { get; set; }
     }

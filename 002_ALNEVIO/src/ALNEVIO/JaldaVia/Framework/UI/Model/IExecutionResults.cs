@@ -6,5 +6,7 @@ namespace ALNEVIO.JaldaVia.Framework.UI.Model
     public interface IExecutionResults
     {
         IEnumerable<object> GetItems();
+
+        void Add(string script, TimeSpan time);
     }
 }
