@@ -1,10 +1,79 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Windows;
+using System.Windows.Input;
+using ALNEVIO.JaldaVia.Framework;
+using ALNEVIO.JaldaVia.Framework.Infrastructure;
+using ALNEVIO.JaldaVia.Framework.UI.Data;
+using ALNEVIO.JaldaVia.Framework.UI.Messages;
+using ALNEVIO.JaldaVia.Framework.UI.Model;
+using ALNEVIO.JaldaVia.Framework.UI.View;
+using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
+using ALNEVIO.JaldaVia.Modules.OfficeTools;
+using DataRepositoryShared;
+using DataRepositoryShared.Syncronization;
+using Library.SLLocalStorage;
+using Library.Utils;
 using Unity;
 
 namespace JaldaVia.Client
 {
-    public partial class App : Application
+    /// <summary>
+    /// The client program: builds the container, boots the framework and shows the shell with the
+    /// start module's page.
+    /// </summary>
+    public partial class App : Application, IJaldaViaApplication
     {
+        /// <summary>
+        /// Read by ShellView through Application.Current.
+        /// </summary>
         public IUnityContainer Container { get; private set; }
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+
+            var localSettings = new LocalDataStore();
+            localSettings.StartedInManualMode = (Keyboard.Modifiers & ModifierKeys.Control) != 0;
+
+            // TODO (lead): enable once the infrastructure branch's LogConfiguration is merged.
+            //ALNEVIO.JaldaVia.Framework.Infrastructure.LogConfiguration.Configure(Path.Combine(localSettings.GetApplicationDirectory(), "JaldaVia.log"));
+
+            Container = new UnityContainer();
+            Container.RegisterInstance<IJaldaViaApplication>(this);
+            Container.RegisterInstance<ILocalDataStore>(localSettings);
+            Container.RegisterInstance<IDataStore>(new Servers.DataServer());
+            // TODO (lead): enable once the infrastructure branch's DispatcherHelper is merged.
+            //Container.RegisterInstance<ALNEVIO.JaldaVia.Framework.Infrastructure.Threading.IDispatcherHelper>(new ALNEVIO.JaldaVia.Framework.Infrastructure.Threading.DispatcherHelper());
+
+            var module = new RSPFrameworkModule(Container);
+            module.Initialize();
+
+            // The start module is the stored one, the OfficeTools module when none is stored.
+            var environment = Container.Resolve<IEnvironment>();
+            environment.StartupModuleID = Guid.TryParse(localSettings.StartupModule, out var startupModule) ? startupModule : RSEntityTypes.SystemModule_OfficeTools;
+
+            module.BootFramework(localSettings.StoredUserID);
+
+            var shell = new ShellView();
+            Container.RegisterInstance<IShellView>(shell);
+            shell.DataContext = new ShellViewModel(Container);
+            MainWindow = shell;
+            shell.Show();
+
+            // The start module's item leads to its page as any page or menu item does.
+            Container.Resolve<IMessenger>().Send(new NavigateMessage() { Destination = environment.StartupModuleID, URLType = -1 });
+        }
+
+        /// <summary>
+        /// Ends the program; with restart, a new client is started first.
+        /// </summary>
+        public void CloseApplication(bool restart)
+        {
+            if (restart)
+                Process.Start(VersionHelper.GetCurrentRSPath());
+            Shutdown();
+        }
     }
 }

@@ -4,6 +4,6 @@ namespace ALNEVIO.JaldaVia.Framework
 {
     public interface IJaldaViaApplication
     {
-        void CloseApplication(bool b);
+        void CloseApplication(bool restart);
     }
 }

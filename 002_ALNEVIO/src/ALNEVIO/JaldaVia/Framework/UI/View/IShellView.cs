@@ -1,8 +1,10 @@
 using System;
+using System.Windows;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.View
 {
     public interface IShellView
     {
+        FrameworkElement ShellRegion { get; }
     }
 }
