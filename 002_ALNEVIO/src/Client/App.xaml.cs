@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using ALNEVIO.JaldaVia.Framework;
 using ALNEVIO.JaldaVia.Framework.Infrastructure;
+using ALNEVIO.JaldaVia.Framework.Infrastructure.Threading;
 using ALNEVIO.JaldaVia.Framework.UI.Data;
 using ALNEVIO.JaldaVia.Framework.UI.Messages;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
@@ -37,15 +38,13 @@ namespace JaldaVia.Client
             var localSettings = new LocalDataStore();
             localSettings.StartedInManualMode = (Keyboard.Modifiers & ModifierKeys.Control) != 0;
 
-            // TODO (lead): enable once the infrastructure branch's LogConfiguration is merged.
-            //ALNEVIO.JaldaVia.Framework.Infrastructure.LogConfiguration.Configure(Path.Combine(localSettings.GetApplicationDirectory(), "JaldaVia.log"));
+            LogConfiguration.Configure(Path.Combine(localSettings.GetApplicationDirectory(), "JaldaVia.log"));
 
             Container = new UnityContainer();
             Container.RegisterInstance<IJaldaViaApplication>(this);
             Container.RegisterInstance<ILocalDataStore>(localSettings);
             Container.RegisterInstance<IDataStore>(new Servers.DataServer());
-            // TODO (lead): enable once the infrastructure branch's DispatcherHelper is merged.
-            //Container.RegisterInstance<ALNEVIO.JaldaVia.Framework.Infrastructure.Threading.IDispatcherHelper>(new ALNEVIO.JaldaVia.Framework.Infrastructure.Threading.DispatcherHelper());
+            Container.RegisterInstance<IDispatcherHelper>(new DispatcherHelper());
 
             var module = new RSPFrameworkModule(Container);
             module.Initialize();
