@@ -1,4 +1,5 @@
 using Microsoft.Practices.Unity;
+using System.Windows;
 using System.Windows.Controls;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Framework.Infrastructure;
@@ -13,7 +14,7 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
     /// Holds the shell's banner, status and message indicator, and shows the page that a
     /// navigation message asks for in the shell's region.
     /// </summary>
-    public class ShellViewModel
+    public class ShellViewModel : Window
     {
         private IUnityContainer _container;
 
