@@ -45,5 +45,13 @@ namespace DataRepositoryShared
         public static readonly Guid RSStopItem = new Guid("c0f39f76-9e0a-4003-90c0-c92602131abb");
 
         public static readonly Guid SystemModule_OfficeTools = new Guid("4e541568-3e26-47cc-b441-8e7219d824c8");
+
+        public static readonly Guid RSLanguageString = new Guid("5f0c7a2e-3b8d-4c61-9e2a-7d14b6c0a931");
+
+        public static readonly Guid RSConfigValue = new Guid("a3e1d5b7-62c9-4f08-8b4d-0e9f21c7d654");
+
+        public static readonly Guid RSSystemSettings = new Guid("c7b2940e-1d6a-4e3f-a5c8-39d0e7f2b186");
+
+        public static readonly Guid RSLicense = new Guid("2d9e61f4-8a07-4b5c-9c3e-f4a8b1d07e52");
     }
 }

@@ -1,21 +1,157 @@
 using System;
+using System.Linq;
+using ALNEVIO.JaldaVia.Framework;
+using ALNEVIO.JaldaVia.Framework.Data.Model;
+using ALNEVIO.JaldaVia.Framework.Infrastructure;
+using ALNEVIO.JaldaVia.Framework.Infrastructure.Threading;
+using ALNEVIO.JaldaVia.Framework.Messages;
+using ALNEVIO.JaldaVia.Framework.Scripting;
+using ALNEVIO.JaldaVia.Framework.Services;
+using ALNEVIO.JaldaVia.Framework.UI.Model;
+using ALNEVIO.JaldaVia.Framework.UI.Services;
+using ALNEVIO.JaldaVia.Framework.UI.View;
+using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
+using ALNEVIO.JaldaVia.Modules.OfficeTools.UI.View;
+using ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel;
+using ALNEVIO.JaldaVia.Modules.OfficeTools.View;
+using ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel;
+using ALNEVIO.JaldaVia.Modules.OperatorTools;
+using DataRepositoryShared;
+using Library.DataProxy.Helpers;
+using Library.SLLocalStorage;
+using Microsoft.Practices.Unity;
+using Module.WPFUI.Framework.Services;
+using Module.WPFUI.Framework.UI.View;
+using Module.WPFUI.Framework.UI.ViewModel;
+using Unity.Lifetime;
+using Environment = ALNEVIO.JaldaVia.Framework.UI.Model.Environment;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools
 {
-    public class RSPFrameworkModule
+    /// <summary>
+    /// Starts the framework in a container: Initialize registers its services, the model, the
+    /// environment and the view models with their views; BootFramework loads the model for a user
+    /// and tells everyone through FrameworkInitialized. A service the host has registered already
+    /// is kept.
+    /// </summary>
+    public class RSPFrameworkModule : IRSModule
     {
+        private readonly IUnityContainer container;
+        private Environment environment;
+
         public RSPFrameworkModule(IUnityContainer container)
         {
+            this.container = container;
         }
 
         public void Initialize()
         {
-            throw new NotImplementedException();
+            RegisterIfMissing<ILog>(() => new Log());
+            RegisterIfMissing<IMessenger>(() => new Messenger());
+            RegisterIfMissing<ITypeResolver>(() => new TypeResolver());
+            RegisterIfMissing<ISerializeHelper>(() => new SerializeHelper());
+            RegisterIfMissing<IPythonHost>(() => new PythonHost(container, container.Resolve<ILog>()));
+            // TODO(lead): register the infrastructure branch's EventDispatcher as IEventDispatcher
+            // here once it is merged: RegisterIfMissing<IEventDispatcher>(() => new EventDispatcher(...)).
+            // TODO(lead): register its ExecutionResults as IExecutionResults here, unless the Python
+            // host registers the instance it records into; Environment.ExecutionResults resolves it.
+
+            var model = new DataModel(container);
+            container.RegisterInstance(model);
+            container.RegisterInstance<IDataModel>(model);
+
+            environment = new Environment(container);
+            container.RegisterInstance<IEnvironment>(environment);
+
+            ApplicationState.Container = container;
+            RegisterIfMissing<IApplicationState>(() => new ApplicationState());
+            var applicationState = container.Resolve<IApplicationState>();
+            applicationState.Environment = environment;
+            if (!container.IsRegistered<IOperatorToolsApplicationState>() && applicationState is IOperatorToolsApplicationState operatorToolsState)
+                container.RegisterInstance(operatorToolsState);
+
+            if (!container.IsRegistered<ITimeSeriesService>())
+                container.RegisterInstance(typeof(ITimeSeriesService), new RemoteTimeDataSeriesService(container, container.Resolve<IMessenger>(), container.Resolve<IDispatcherHelper>()));
+
+            var locator = new ViewModelLocator(container);
+            container.RegisterInstance(locator);
+            container.RegisterInstance<IViewModelLocator>(locator);
+            RegisterViewModels(locator);
+
+            RegisterSingleton<IViewModelService, Module.WPFUI.Framework.Services.ViewModelService>();
+            RegisterSingleton<IWindowService, WindowService>();
+            RegisterSingleton<IBannerService, BannerService>();
+            RegisterSingleton<IGuidedTourService, GuidedTourService>();
+            RegisterSingleton<ICustomViewModelService, CustomViewModelService>();
+
+            // OfficeToolsModule registers itself as IOfficeToolsModule.
+            if (!container.IsRegistered<IOfficeToolsModule>())
+                new OfficeToolsModule(container);
         }
 
+        /// <summary>
+        /// Must follow Initialize. The environment is Current from the start, so model items that
+        /// run Python while loading find it.
+        /// </summary>
         public void BootFramework(Guid userID)
         {
-            throw new NotImplementedException();
+            Environment.Current = environment;
+            var model = environment.Model;
+            model.Load();
+
+            environment.CurrentUserID = userID;
+            if (environment.StartupModuleID == Guid.Empty && Guid.TryParse(environment.LocalSettings?.StartupModule, out Guid startupModule))
+                environment.StartupModuleID = startupModule;
+
+            environment.LicenseHandler.Load();
+            environment.ProductFeatureHandler.RefreshCaches();
+
+            // Each item is counted under its own type only; GetItems also yields derived types.
+            ((Statistics)environment.Statistics).ItemsLoaded(model.GetItems(RSEntityTypes.RSEntityDefinition, true)
+                .Sum(definition => model.GetItems((Guid)definition.ID, true).Count(x => x.EntityTypeID == definition.ID)));
+
+            environment.FrameworkInitialized = true;
+            container.Resolve<IMessenger>().Send(new FrameworkInitialized());
+        }
+
+        private void RegisterViewModels(ViewModelLocator locator)
+        {
+            locator.Register<BannerViewModel, BannerView>();
+            locator.Register<ClientStatusViewModel, ClientStatusView>();
+            locator.Register<InteractiveConsoleViewModel, InteractiveConsoleView>();
+            locator.Register<ManageInstallationsViewModel, ManageInstallationView>();
+            locator.Register<MessageIndicatorViewModel, MessageIndicatorView>();
+            locator.Register<MyInstallationViewModel, MyInstallationView>();
+            locator.Register<PdfViewModel, PdfView>();
+            locator.Register<ProductConfiguratorViewModel, ProductConfiguratorView>();
+            locator.Register<PythonCodeEditorViewModel, PythonCodeEditorView>();
+            locator.Register<PythonEditorViewModel, PythonEditorView>();
+            locator.Register<UpdateViewModel, UpdateView>();
+            locator.Register<WizardViewModel, WizardView>();
+            locator.Register<ClientSettingsViewModel, ClientSettingsView>();
+            locator.Register<ExecutionTimingsViewModel, ExecutionTimingsView>();
+            locator.Register<StatisticsViewModel, StatisticsView>();
+            locator.Register<XamlEditorViewModel, XamlEditorView>();
+            locator.Register<XamlLoadErrorsViewModel, XamlLoadErrorsView>();
+            locator.Register<IXamlDocumentViewModel, XamlDocumentViewModel, XamlDocumentView>();
+            locator.Register<FormsCollectionViewModel, FormsCollectionView>();
+            locator.Register<IODataAnalyzerViewModel, IODataAnalyzerView>();
+            locator.Register<PowerAnalyzerViewModel, PowerAnalyzerView>();
+        }
+
+        private void RegisterIfMissing<T>(Func<T> create)
+        {
+            if (!container.IsRegistered<T>())
+                container.RegisterInstance(create());
+        }
+
+        /// <summary>
+        /// One instance, made when it is first resolved, after the framework has booted.
+        /// </summary>
+        private void RegisterSingleton<TFrom, TTo>() where TTo : TFrom
+        {
+            if (!container.IsRegistered<TFrom>())
+                container.RegisterType<TFrom, TTo>(new ContainerControlledLifetimeManager());
         }
     }
 }

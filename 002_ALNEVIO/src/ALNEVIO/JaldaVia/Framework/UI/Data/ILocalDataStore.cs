@@ -11,6 +11,8 @@ namespace ALNEVIO.JaldaVia.Framework.UI.Data
 
         long StoredInstallationID { get; }
 
+        Guid TerminalID { get; }
+
         string MetaServerAddress { get; }
 
         string StartupModule { get; }

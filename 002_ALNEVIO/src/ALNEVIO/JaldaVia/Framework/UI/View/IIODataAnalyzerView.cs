@@ -2,7 +2,7 @@ using System;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.View
 {
-    public interface IIODataAnalyzerView
+    public interface IIODataAnalyzerView : IView
     {
     }
 }
