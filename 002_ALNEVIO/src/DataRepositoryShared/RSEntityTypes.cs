@@ -50,8 +50,6 @@ namespace DataRepositoryShared
 
         public static readonly Guid RSConfigValue = new Guid("a3e1d5b7-62c9-4f08-8b4d-0e9f21c7d654");
 
-        public static readonly Guid RSSystemSettings = new Guid("c7b2940e-1d6a-4e3f-a5c8-39d0e7f2b186");
-
         public static readonly Guid RSLicense = new Guid("2d9e61f4-8a07-4b5c-9c3e-f4a8b1d07e52");
     }
 }

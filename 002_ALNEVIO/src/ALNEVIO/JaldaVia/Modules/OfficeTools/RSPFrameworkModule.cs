@@ -3,6 +3,7 @@ using System.Linq;
 using ALNEVIO.JaldaVia.Framework;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Framework.Infrastructure;
+using ALNEVIO.JaldaVia.Framework.Infrastructure.Event;
 using ALNEVIO.JaldaVia.Framework.Infrastructure.Threading;
 using ALNEVIO.JaldaVia.Framework.Messages;
 using ALNEVIO.JaldaVia.Framework.Scripting;
@@ -50,11 +51,9 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools
             RegisterIfMissing<IMessenger>(() => new Messenger());
             RegisterIfMissing<ITypeResolver>(() => new TypeResolver());
             RegisterIfMissing<ISerializeHelper>(() => new SerializeHelper());
+            // The Python host registers the ExecutionResults it records into.
             RegisterIfMissing<IPythonHost>(() => new PythonHost(container, container.Resolve<ILog>()));
-            // TODO(lead): register the infrastructure branch's EventDispatcher as IEventDispatcher
-            // here once it is merged: RegisterIfMissing<IEventDispatcher>(() => new EventDispatcher(...)).
-            // TODO(lead): register its ExecutionResults as IExecutionResults here, unless the Python
-            // host registers the instance it records into; Environment.ExecutionResults resolves it.
+            RegisterIfMissing<IEventDispatcher>(() => new EventDispatcher(container.Resolve<IDispatcherHelper>(), container.Resolve<ILog>()));
 
             var model = new DataModel(container);
             container.RegisterInstance(model);
