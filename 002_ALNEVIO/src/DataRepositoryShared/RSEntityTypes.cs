@@ -8,9 +8,13 @@ namespace DataRepositoryShared
     {
         public static readonly Guid ProductFeature = new Guid("b9b2e483-a21d-4f74-94b7-84a8cb0cc1b3");
 
+        public static readonly Guid RSClient = new Guid("b5a8ee88-47ac-4d08-b0b6-05ee5587b78d");
+
         public static readonly Guid RSCustomPage = new Guid("280e7d7f-8977-44b9-88ef-8c04142455e9");
 
         public static readonly Guid RSEntityDefinition = new Guid("e0cd8aa3-eac3-41bc-8f84-08427473381d");
+
+        public static readonly Guid RSFieldDefinition = new Guid("5417b96a-f43b-4fbf-94ee-6c8a2d8b0110");
 
         public static readonly Guid RSFormData = new Guid("fbcd9914-460d-46c1-9f76-17d20585c170");
 
@@ -25,6 +29,10 @@ namespace DataRepositoryShared
         public static readonly Guid RSLocalizedPage = new Guid("48cab403-d131-490b-9177-04146dcfbf72");
 
         public static readonly Guid RSMenuItem = new Guid("0962aa34-d817-4080-ae92-8796e91fbae9");
+
+        public static readonly Guid RSMethodDefinition = new Guid("62708c66-f6ba-4188-a8c3-012a2b21c624");
+
+        public static readonly Guid RSMethodParameter = new Guid("c2f37f31-5bc2-4905-999e-541ab01094d3");
 
         public static readonly Guid RSOEEDataItem = new Guid("cd876536-dc9b-49c8-933a-d2d77ef503f6");
 
@@ -43,6 +51,12 @@ namespace DataRepositoryShared
         public static readonly Guid RSSection = new Guid("b928ee78-e978-4f9b-991d-d36e613acf94");
 
         public static readonly Guid RSStopItem = new Guid("c0f39f76-9e0a-4003-90c0-c92602131abb");
+
+        public static readonly Guid RSSystemSettings = new Guid("a15c5ff3-819b-4160-aa3a-939b3cceca38");
+
+        public static readonly Guid RSTerminal = new Guid("7396d12f-9009-4e91-86d6-ab9554ae00c4");
+
+        public static readonly Guid RSUser = new Guid("c561573e-f012-463c-bf03-250d8518a4ba");
 
         public static readonly Guid SystemModule_OfficeTools = new Guid("4e541568-3e26-47cc-b441-8e7219d824c8");
     }
