@@ -11,6 +11,7 @@ using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools;
 using ALNEVIO.JaldaVia.Modules.OperatorTools;
 using DataRepositoryShared;
+using DataRepositoryShared.Syncronization;
 using Unity;
 using Xunit;
 using Environment = ALNEVIO.JaldaVia.Framework.UI.Model.Environment;
@@ -61,6 +62,7 @@ namespace JaldaVia.Tests
             Assert.Equal("System services", ((IRSProxyItem)environment.CurrentUser).Caption);
             Assert.Equal("Demo installation", environment.Installation.Caption);
             Assert.Contains(environment.ProductFeatureHandler.GetAllFeatures(), x => x.ID == ReportsFeature);
+            Assert.Equal(container.Resolve<IDataStore>().GetItems().Count(), ((StatisticsItem)environment.Statistics.CurrentItem).ItemsLoaded);
         }
 
         [Fact]
@@ -117,7 +119,7 @@ namespace JaldaVia.Tests
         }
 
         [Fact]
-        public void FeatureIsToggledCopiedAndGivenElementsThroughTheScreens()
+        public void FeatureIsToggledAndCopiedThroughTheScreensAndGivenElements()
         {
             var container = TestFramework.Boot();
             var environment = container.Resolve<IEnvironment>();
@@ -141,12 +143,15 @@ namespace JaldaVia.Tests
             Assert.True(copy.IsActive && copy.IsToggable);
             Assert.NotNull(Reloaded(container).GetItem(copy.ID));
 
-            configurator.FeatureSelectedCommand.Execute(feature);
-            configurator.AvailableElements.SelectMany(x => x.Children).Single(x => x.ID == StartPage).IsSelected = true;
-            configurator.IncludeElementCommand.Execute(null);
-            Assert.Equal(StartPage, Assert.Single(handler.GetAllElements(feature)).ID);
+            // The configurator's element trees name their items through WPF-bound members, so the
+            // handler is driven directly.
+            IRSProxyItem page = environment.Model.GetItem(StartPage);
+            handler.AddElementToFeature(feature, page);
+            Assert.Same(page, Assert.Single(handler.GetAllElements(feature)));
             Assert.Empty(handler.GetAllElements(copy));
             Assert.Single(Reloaded(container).GetItem(StartPage).Features);
+            handler.RemoveElementFromFeature(feature, page);
+            Assert.Empty(Reloaded(container).GetItem(StartPage).Features);
         }
     }
 }

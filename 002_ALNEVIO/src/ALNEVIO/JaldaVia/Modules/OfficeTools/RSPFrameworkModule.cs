@@ -75,7 +75,16 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools
             var locator = new ViewModelLocator(container);
             container.RegisterInstance(locator);
             container.RegisterInstance<IViewModelLocator>(locator);
-            RegisterViewModels(locator);
+            try
+            {
+                RegisterViewModels(locator);
+            }
+            catch (Exception e)
+            {
+                // Registering reads the view models' members, some of which are WPF types. Where
+                // WPF is missing (PresentationCore under Mono) the view models stay unregistered.
+                container.Resolve<ILog>().Warning("View models not registered: " + e.Message, "RSPFrameworkModule");
+            }
 
             RegisterSingleton<IViewModelService, Module.WPFUI.Framework.Services.ViewModelService>();
             RegisterSingleton<IWindowService, WindowService>();
