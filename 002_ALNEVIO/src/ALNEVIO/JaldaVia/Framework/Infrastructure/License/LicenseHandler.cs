@@ -34,7 +34,7 @@ namespace ALNEVIO.JaldaVia.Framework.Infrastructure.License
 
         public IEnumerable<ILicenseBase> CustomLicenses => licenses.OfType<RSCustomLicense>();
 
-        public IEnumerable<LicenseBase> ValidLicenses => licenses.Where(x => x.IsValid);
+        private IEnumerable<LicenseBase> ValidLicenses => licenses.Where(x => x.IsValid);
 
         public bool HasValidRSOEELicense => ValidLicenses.Any(x => x is IRSOEETeamLicense || x is IRSOEETrackLicense || x is IRSOEEPulseLicense);
 
