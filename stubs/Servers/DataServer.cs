@@ -43,10 +43,11 @@ namespace Servers
         private string serverVersion;
 
         /// <summary>
-        /// The server over the SampleData.json beside this assembly.
+        /// The server over the SampleData.json beside this assembly (where it was loaded from,
+        /// not where a test runner's shadow copy lies).
         /// </summary>
         public DataServer()
-            : this(Path.Combine(Path.GetDirectoryName(typeof(DataServer).Assembly.Location), "SampleData.json"))
+            : this(Path.Combine(Path.GetDirectoryName(new Uri(typeof(DataServer).Assembly.CodeBase).LocalPath), "SampleData.json"))
         {
         }
 

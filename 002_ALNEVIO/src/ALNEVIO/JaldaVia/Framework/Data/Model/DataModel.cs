@@ -86,9 +86,9 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
             return AllItems.Where(x => !x.Disabled && IsOfType(x.EntityTypeID, entityTypeID, includeDerivedTypes)).ToList();
         }
 
-        IEnumerable<IRSProxyItem> IDataModel.GetItems(Guid entityTypeID, bool b)
+        IEnumerable<IRSProxyItem> IDataModel.GetItems(Guid entityTypeID, bool includeDerivedTypes)
         {
-            return GetItems(entityTypeID, b).Cast<IRSProxyItem>();
+            return GetItems(entityTypeID, includeDerivedTypes).Cast<IRSProxyItem>();
         }
 
         /// <summary>

@@ -7,9 +7,9 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
     {
         dynamic GetItem(Guid id);
 
-        dynamic GetItem(Guid entityTypeID, Guid id, bool b = true);
+        dynamic GetItem(Guid entityTypeID, Guid id, bool includeDerivedTypes = true);
 
-        IEnumerable<IRSProxyItem> GetItems(Guid entityTypeID, bool b);
+        IEnumerable<IRSProxyItem> GetItems(Guid entityTypeID, bool includeDerivedTypes);
 
         dynamic CreateNew(Guid entityTypeID, object viewModel = null);
 
