@@ -1,5 +1,3 @@
-using System;
-
 namespace Library.Reports
 {
     public interface IReportModel

@@ -1,8 +1,9 @@
-using System;
-
 namespace Library.Reports
 {
     public interface IReportModule
     {
+        IUnityContainer Container { get; }
+
+        void Initialize();
     }
 }

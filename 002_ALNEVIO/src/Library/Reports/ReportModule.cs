@@ -1,7 +1,9 @@
-using System;
-
 namespace Library.Reports
 {
+    /// <summary>
+    /// Works in the container it is given (on the server a child container), so what it registers
+    /// stays out of the framework's own container.
+    /// </summary>
     public class ReportModule : IReportModule
     {
         public ReportModule(IUnityContainer container)
@@ -11,9 +13,9 @@ namespace Library.Reports
 
         public void Initialize()
         {
-            throw new NotImplementedException();
+            Container.RegisterSingleton<IReportModel, ReportModel>();
         }
 
-        public IUnityContainer Container { get; set; }
+        public IUnityContainer Container { get; }
     }
 }
