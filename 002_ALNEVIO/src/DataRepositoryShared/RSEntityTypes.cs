@@ -8,6 +8,8 @@ namespace DataRepositoryShared
     {
         public static readonly Guid ProductFeature = new Guid("b9b2e483-a21d-4f74-94b7-84a8cb0cc1b3");
 
+        public static readonly Guid RSComment = new Guid("6f1c2a0e-5b3d-4e7a-9c41-2d8e0b7f3a15");
+
         public static readonly Guid RSCustomPage = new Guid("280e7d7f-8977-44b9-88ef-8c04142455e9");
 
         public static readonly Guid RSEntityDefinition = new Guid("e0cd8aa3-eac3-41bc-8f84-08427473381d");
@@ -43,6 +45,8 @@ namespace DataRepositoryShared
         public static readonly Guid RSSection = new Guid("b928ee78-e978-4f9b-991d-d36e613acf94");
 
         public static readonly Guid RSStopItem = new Guid("c0f39f76-9e0a-4003-90c0-c92602131abb");
+
+        public static readonly Guid RSWorkflow = new Guid("3b9e4d27-8a61-4f0c-b5d2-71c6e09a48f3");
 
         public static readonly Guid SystemModule_OfficeTools = new Guid("4e541568-3e26-47cc-b441-8e7219d824c8");
     }

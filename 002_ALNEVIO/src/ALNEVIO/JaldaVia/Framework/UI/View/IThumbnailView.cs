@@ -1,0 +1,8 @@
+using System;
+
+namespace ALNEVIO.JaldaVia.Framework.UI.View
+{
+    public interface IThumbnailView : IView
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using ALNEVIO.JaldaVia.Framework.UI.View;
+
+namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.View
+{
+    public interface ICommunicationDiagnosticsView : IView
+    {
+    }
+}

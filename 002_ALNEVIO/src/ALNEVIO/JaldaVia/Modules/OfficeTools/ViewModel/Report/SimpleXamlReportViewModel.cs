@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
+using Microsoft.Practices.Unity;
+
+namespace ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report
+{
+    /// <summary>
+    /// A report drawn by the page's own XAML (ChildView), which binds to Items.
+    /// </summary>
+    public class SimpleXamlReportViewModel : ViewModelBase, ISimpleXamlReportViewModel
+    {
+        private object childView;
+
+        /// <summary>
+        /// Without items given (a page with no entity type) the report starts with none.
+        /// </summary>
+        public SimpleXamlReportViewModel(IUnityContainer container, List<dynamic> items) : base(container)
+        {
+            Items = items;
+        }
+
+        public List<dynamic> Items { get; }
+
+        public object ChildView
+        {
+            get { return childView; }
+            set
+            {
+                childView = value;
+                NotifyPropertyChanged(() => ChildView);
+            }
+        }
+    }
+}
