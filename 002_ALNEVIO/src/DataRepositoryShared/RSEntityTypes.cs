@@ -60,6 +60,11 @@ namespace DataRepositoryShared
 
         public static readonly Guid RSUser = new Guid("c561573e-f012-463c-bf03-250d8518a4ba");
 
+        /// <summary>
+        /// The root of the types whose items are view models as well (IRSViewModelProxyItem).
+        /// </summary>
+        public static readonly Guid RSViewModel = new Guid("63c5f497-da11-4279-8488-4814f163d1d9");
+
         public static readonly Guid RSWorkflow = new Guid("3b9e4d27-8a61-4f0c-b5d2-71c6e09a48f3");
 
         public static readonly Guid SystemModule_OfficeTools = new Guid("4e541568-3e26-47cc-b441-8e7219d824c8");

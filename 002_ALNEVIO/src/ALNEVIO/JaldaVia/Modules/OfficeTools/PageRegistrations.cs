@@ -1,7 +1,6 @@
 using System;
 using ALNEVIO.JaldaVia.Framework;
 using ALNEVIO.JaldaVia.Framework.UI.Controls;
-using ALNEVIO.JaldaVia.Framework.UI.Services;
 using ALNEVIO.JaldaVia.Framework.UI.View;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using ALNEVIO.JaldaVia.Framework.Workflow.ComponentModel;
@@ -14,13 +13,12 @@ using ALNEVIO.JaldaVia.Modules.OfficeTools.View;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.EntityModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report;
 using Microsoft.Practices.Unity;
-using Module.WPFUI.Framework.Services;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools
 {
     /// <summary>
-    /// Registers the pages that ViewModelService opens, with their views, and the services that
-    /// open pages and popups.
+    /// Registers the pages that ViewModelService opens, with their views, and the client's window
+    /// controller.
     /// </summary>
     public static class PageRegistrations
     {
@@ -53,10 +51,6 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools
             container.RegisterType<IPartsManagerView, PartsManagerView>();
             container.RegisterType<IDetailsView, DetailsView>();
             container.RegisterType<ICustomPageView, CustomPageView>();
-
-            container.RegisterType<IViewModelService, ViewModelService>();
-            container.RegisterType<ICustomViewModelService, CustomViewModelService>();
-            container.RegisterType<IWindowService, WindowService>();
 
             // The client's window controller sits in the office tools module's container, where
             // the screens look for it; the module is made here when the host has not made it.

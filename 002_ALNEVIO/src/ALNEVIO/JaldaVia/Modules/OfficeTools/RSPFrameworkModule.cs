@@ -145,6 +145,7 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools
             locator.Register<FormsCollectionViewModel, FormsCollectionView>();
             locator.Register<IODataAnalyzerViewModel, IODataAnalyzerView>();
             locator.Register<PowerAnalyzerViewModel, PowerAnalyzerView>();
+            PageRegistrations.Register(container, locator);
         }
 
         private void RegisterIfMissing<T>(Func<T> create)

@@ -51,11 +51,13 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
         public void Load()
         {
             var data = container.Resolve<IDataStore>().GetItems().ToList();
+            // The definitions are not filled in yet, so base types are read from the data.
+            var byID = data.ToDictionary(x => x.ID);
             lock (items)
             {
                 items.Clear();
                 foreach (var d in data)
-                    items[d.ID] = new RSProxyItem(this, d.ID, d.EntityTypeID);
+                    items[d.ID] = NewItem(d.ID, d.EntityTypeID, type => byID.TryGetValue(type, out var t) && t.References.TryGetValue("BaseType", out var baseType) ? baseType : Guid.Empty);
             }
             Fill(data);
         }
@@ -97,7 +99,8 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
         /// </summary>
         public dynamic CreateNew(Guid entityTypeID, object viewModel = null)
         {
-            var item = new RSProxyItem(this, Guid.NewGuid(), entityTypeID) { IsNew = true };
+            var item = NewItem(Guid.NewGuid(), entityTypeID, BaseTypeOf);
+            item.IsNew = true;
             var values = new Dictionary<string, object>();
             foreach (var field in GetFieldDefinitions(entityTypeID))
                 values[field.Caption] = GetDefaultValue(field);
@@ -136,7 +139,7 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
             lock (items)
             {
                 foreach (var d in data.Where(x => !items.ContainsKey(x.ID)))
-                    items[d.ID] = new RSProxyItem(this, d.ID, d.EntityTypeID);
+                    items[d.ID] = NewItem(d.ID, d.EntityTypeID, BaseTypeOf);
             }
             var imported = Fill(data);
 
@@ -213,6 +216,25 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
                 case "Guid": return Guid.Empty;
                 default: return null;
             }
+        }
+
+        /// <summary>
+        /// An item of a type derived from RSViewModel is a view model as well.
+        /// </summary>
+        private RSProxyItem NewItem(Guid id, Guid entityTypeID, Func<Guid, Guid> baseTypeOf)
+        {
+            var seen = new HashSet<Guid>();
+            for (var type = entityTypeID; type != Guid.Empty && seen.Add(type); type = baseTypeOf(type))
+            {
+                if (type == RSEntityTypes.RSViewModel)
+                    return new RSViewModelProxyItem(this, id, entityTypeID);
+            }
+            return new RSProxyItem(this, id, entityTypeID);
+        }
+
+        private Guid BaseTypeOf(Guid entityTypeID)
+        {
+            return Find(entityTypeID)?.BaseType?.ID ?? Guid.Empty;
         }
 
         private RSProxyItem Find(Guid id)

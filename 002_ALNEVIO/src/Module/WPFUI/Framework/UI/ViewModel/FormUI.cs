@@ -85,7 +85,7 @@ namespace Module.WPFUI.Framework.UI.ViewModel
                 {
                     dynamic producer = environment.Model.GetItem(new Guid("068b320e-3524-4673-8eba-19a12f3bf77a"));
                     var formData = producer.ViewModel.Clone();
-                    var form = environment.Model.GetItem(FormID);
+                    var form = environment.Model.GetItem(new Guid(FormID.ToString()));
                     // The active layout is opened before it is stored as the version and before
                     // GetView reads its views.
                     form.ActiveJayout.Open();

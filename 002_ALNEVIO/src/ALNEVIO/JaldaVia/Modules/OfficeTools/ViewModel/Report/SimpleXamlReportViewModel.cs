@@ -15,12 +15,12 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report
         /// <summary>
         /// Without items given (a page with no entity type) the report starts with none.
         /// </summary>
-        public SimpleXamlReportViewModel(IUnityContainer container, List<dynamic> items) : base(container)
+        public SimpleXamlReportViewModel(IUnityContainer container, [OptionalDependency] IList<dynamic> items) : base(container)
         {
-            Items = items;
+            Items = items ?? new List<dynamic>();
         }
 
-        public List<dynamic> Items { get; }
+        public IList<dynamic> Items { get; }
 
         public object ChildView
         {
