@@ -10,6 +10,8 @@ namespace DataRepositoryShared
 
         public static readonly Guid RSClient = new Guid("b5a8ee88-47ac-4d08-b0b6-05ee5587b78d");
 
+        public static readonly Guid RSComment = new Guid("6f1c2a0e-5b3d-4e7a-9c41-2d8e0b7f3a15");
+
         public static readonly Guid RSCustomPage = new Guid("280e7d7f-8977-44b9-88ef-8c04142455e9");
 
         public static readonly Guid RSEntityDefinition = new Guid("e0cd8aa3-eac3-41bc-8f84-08427473381d");
@@ -57,6 +59,13 @@ namespace DataRepositoryShared
         public static readonly Guid RSTerminal = new Guid("7396d12f-9009-4e91-86d6-ab9554ae00c4");
 
         public static readonly Guid RSUser = new Guid("c561573e-f012-463c-bf03-250d8518a4ba");
+
+        /// <summary>
+        /// The root of the types whose items are view models as well (IRSViewModelProxyItem).
+        /// </summary>
+        public static readonly Guid RSViewModel = new Guid("63c5f497-da11-4279-8488-4814f163d1d9");
+
+        public static readonly Guid RSWorkflow = new Guid("3b9e4d27-8a61-4f0c-b5d2-71c6e09a48f3");
 
         public static readonly Guid SystemModule_OfficeTools = new Guid("4e541568-3e26-47cc-b441-8e7219d824c8");
 
