@@ -28,6 +28,7 @@ namespace JaldaVia.Tests
         private static readonly Guid Line = new Guid("8e1a9383-78e0-4047-a902-fb048b7ff8b2");
         private static readonly Guid Press = new Guid("afff4065-47a1-4c17-bad2-2e38ee3c94f9");
         private static readonly Guid MachineType = new Guid("eb260c02-3a7c-40b0-a0fd-4ce10115bdee");
+        private static readonly Guid Oven = new Guid("db67a3f8-f4d0-4b54-977b-442e36e08dde");
 
         private static IUnityContainer NewContainer(IDataStore store = null)
         {
@@ -82,8 +83,8 @@ namespace JaldaVia.Tests
         {
             IDataModel model = NewModel();
 
-            Assert.Equal(new[] { Line, Press }, model.GetItems(RSEntityTypes.RSProducingUnit, true).Select(x => x.ID));
-            Assert.Equal(new[] { Line }, model.GetItems(RSEntityTypes.RSProducingUnit, false).Select(x => x.ID));
+            Assert.Equal(new[] { Line, Press, Oven }, model.GetItems(RSEntityTypes.RSProducingUnit, true).Select(x => x.ID));
+            Assert.Equal(new[] { Line, Oven }, model.GetItems(RSEntityTypes.RSProducingUnit, false).Select(x => x.ID));
             Assert.Equal(new[] { Press }, model.GetItems(MachineType, true).Select(x => x.ID));
             Assert.Equal(RSEntityTypes.RSProducingUnit, ((IRSProxyItem)model.GetItem(Press)).BaseTypeID);
             Assert.NotNull((object)model.GetItem(RSEntityTypes.RSProducingUnit, Press));

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using ALNEVIO.JaldaVia.Data.Client.Model;
 using ALNEVIO.JaldaVia.Framework;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Framework.Infrastructure;
@@ -71,6 +72,9 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools
 
             if (!container.IsRegistered<ITimeSeriesService>())
                 container.RegisterInstance(typeof(ITimeSeriesService), new RemoteTimeDataSeriesService(container, container.Resolve<IMessenger>(), container.Resolve<IDispatcherHelper>()));
+            // A new calculator for each load: the power analyzer adds to the results it is handed.
+            if (!container.IsRegistered<IPowerCalculator>())
+                container.RegisterType<IPowerCalculator, PowerCalculator>();
 
             var locator = new ViewModelLocator(container);
             container.RegisterInstance(locator);

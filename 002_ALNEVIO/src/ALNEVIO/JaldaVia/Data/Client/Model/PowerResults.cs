@@ -4,11 +4,14 @@ using ALNEVIO.JaldaVia.Framework.Collections;
 
 namespace ALNEVIO.JaldaVia.Data.Client.Model
 {
+    /// <summary>
+    /// What a power calculator found for a period: per producing unit, and over all of them.
+    /// </summary>
     public class PowerResults
     {
         public IEnumerable<ProducingUnitPowerData> ProducingUnitData { get; set; }
 
-        public List<object> TotalStopData { get; set; }
+        public List<object> TotalStopData { get; set; } = new List<object>();
 
         public double WasteTotalkWh { get; set; }
 

@@ -5,6 +5,10 @@ using ALNEVIO.JaldaVia.Framework.Collections;
 
 namespace ALNEVIO.JaldaVia.Data.Client.Model
 {
+    /// <summary>
+    /// The power and energy figures of a producing unit, or of one of its power sources, over a
+    /// period.
+    /// </summary>
     public class ProducingUnitPowerData
     {
         public string Name { get; set; }
@@ -15,13 +19,13 @@ namespace ALNEVIO.JaldaVia.Data.Client.Model
 
         public ProducingUnitPowerData Parent { get; set; }
 
-        public ObservableCollection<ProducingUnitPowerData> PowerSources { get; set; }
+        public ObservableCollection<ProducingUnitPowerData> PowerSources { get; set; } = new ObservableCollection<ProducingUnitPowerData>();
 
         public RangeObservableCollection<ProducingUnitPowerData> SelectedPowerSources { get; set; }
 
-        public List<DataLogValue> WattValues { get; set; }
+        public List<DataLogValue> WattValues { get; set; } = new List<DataLogValue>();
 
-        public List<DataLogValue> KiloWattHourValuesPerHour { get; set; }
+        public List<DataLogValue> KiloWattHourValuesPerHour { get; set; } = new List<DataLogValue>();
 
         public double MaxWatt { get; set; }
 
@@ -43,9 +47,9 @@ namespace ALNEVIO.JaldaVia.Data.Client.Model
 
         public double WasteTotalCost { get; set; }
 
-        public IEnumerable<ArticleData> ArticleData { get; set; }
+        public IEnumerable<ArticleData> ArticleData { get; set; } = new List<ArticleData>();
 
-        public List<object> StopData { get; set; }
+        public List<object> StopData { get; set; } = new List<object>();
 
         public object ProductionStatusIntervals { get; set; }
     }
