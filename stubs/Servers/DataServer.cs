@@ -19,7 +19,9 @@
 // DateTime, Guid, PythonString, XAMLString) by which the model types the stored value. A method
 // item (type RSMethodDefinition) has Caption, Code (Python; its last line's value is returned),
 // ManyReferences Parameters (type RSMethodParameter: Position, Caption, References DataType) and
-// References ReturnDataType.
+// References ReturnDataType. A reference field may name the back-reference it gives the type it
+// points at (DestinationCaption, IsManyReferenceEndPoint); the model sets each field item's
+// EntityType to the definition that declares it.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -7,6 +7,11 @@ using DataRepositoryShared.Syncronization;
 using Library.SLLocalStorage;
 using Servers;
 using Unity;
+using Xunit;
+
+// Boot makes its environment the process-wide Environment.Current, which the Python host and
+// the editors use: tests that boot must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace JaldaVia.Tests
 {

@@ -12,6 +12,8 @@ using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.UI.Services;
 using ALNEVIO.JaldaVia.Framework.UI.View;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
+using ALNEVIO.JaldaVia.Framework.Workflow;
+using ALNEVIO.JaldaVia.Framework.Workflow.ComponentModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.UI.View;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.View;
@@ -54,6 +56,8 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools
             // The Python host registers the ExecutionResults it records into.
             RegisterIfMissing<IPythonHost>(() => new PythonHost(container, container.Resolve<ILog>()));
             RegisterIfMissing<IEventDispatcher>(() => new EventDispatcher(container.Resolve<IDispatcherHelper>(), container.Resolve<ILog>()));
+            RegisterIfMissing<IComponentFactory>(() => new ComponentFactory());
+            RegisterIfMissing<IExecutor>(() => new Executor(container.Resolve<IPythonHost>()));
 
             var model = new DataModel(container);
             container.RegisterInstance(model);

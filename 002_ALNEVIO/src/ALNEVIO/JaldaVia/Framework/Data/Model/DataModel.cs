@@ -248,8 +248,9 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
 
         /// <summary>
         /// Sets the items' fields from their data: references become the items they name (those
-        /// the model lacks are left out), then values are typed by the items' field definitions,
-        /// which are only complete once every reference is in place.
+        /// the model lacks are left out), each field item's EntityType the definition declaring it,
+        /// then values are typed by the items' field definitions, which are only complete once
+        /// every reference is in place.
         /// </summary>
         private List<RSProxyItem> Fill(List<IRSItemDataProxy> data)
         {
@@ -265,6 +266,11 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
                 item.EntityTypeID = d.EntityTypeID;
                 item.SetFields(values);
                 filled.Add(item);
+            }
+            foreach (var definition in filled.Where(x => x.EntityTypeID == RSEntityTypes.RSEntityDefinition))
+            {
+                foreach (var field in definition.FieldDefinitions.OfType<RSProxyItem>())
+                    field.SetField("EntityType", definition);
             }
             foreach (var item in filled)
             {

@@ -330,11 +330,12 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
 
                             // The cast yields null for value-type sequences such as List<int>,
                             // which throws and leaves the grids unchanged via the empty catch.
-                            foreach (var group in (data as IEnumerable<object>).GroupBy(x => x.GetType()))
+                            // Proxy items are grouped by entity type, other objects by runtime type.
+                            foreach (var group in (data as IEnumerable<object>).GroupBy(x => (x as IRSProxyItem)?.EntityTypeID ?? (object)x.GetType()))
                             {
-                                string key = group.Key.Name;
                                 var first = group.First();
-                                // Only proxy items get a grid, one per runtime type, named by the
+                                string key = first.GetType().Name;
+                                // Only proxy items get a grid, one per entity type, named by the
                                 // caption of its entity type; other groups are skipped.
                                 if (typeof(IRSProxyItem).IsAssignableFrom(first.GetType()))
                                 {

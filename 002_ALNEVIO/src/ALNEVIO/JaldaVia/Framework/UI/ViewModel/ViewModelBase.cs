@@ -82,8 +82,10 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
                 // A null or malformed id is ignored rather than raising an error.
                 if (Guid.TryParse(guid, out id) == true)
                 {
-                    // Get the Rule Cube from data layer
-                    var item = _container.Resolve<IDataModel>().GetItem(Guid.Empty, id, false).Activity;
+                    // Get the Rule Cube from data layer; a missing item runs nothing
+                    var item = _container.Resolve<IDataModel>().GetItem(Guid.Empty, id, false)?.Activity;
+                    if (item == null)
+                        return;
                     // The stored activity becomes the root component under the fixed name "root"
                     // before it is handed to the executor.
                     var cube = _container.Resolve<IComponentFactory>().CreateComponent("root", item);
