@@ -4,13 +4,17 @@ using ALNEVIO.JaldaVia.Framework.Infrastructure.Threading;
 namespace JaldaVia.Tests
 {
     /// <summary>
-    /// The tests' own UI thread: every action runs at once on the calling thread.
+    /// The tests' own UI thread: every action runs at once on the calling thread, one at a time
+    /// as on a UI thread.
     /// </summary>
     public class SyncDispatcherHelper : IDispatcherHelper
     {
         public void Invoke(Action action)
         {
-            action();
+            lock (this)
+            {
+                action();
+            }
         }
     }
 }

@@ -10,6 +10,8 @@ namespace DataRepositoryShared
 
         public static readonly Guid RSClient = new Guid("b5a8ee88-47ac-4d08-b0b6-05ee5587b78d");
 
+        public static readonly Guid RSComment = new Guid("cee9affd-ce93-4ab8-bf59-c1dfb6ba155e");
+
         public static readonly Guid RSCustomPage = new Guid("280e7d7f-8977-44b9-88ef-8c04142455e9");
 
         public static readonly Guid RSEntityDefinition = new Guid("e0cd8aa3-eac3-41bc-8f84-08427473381d");

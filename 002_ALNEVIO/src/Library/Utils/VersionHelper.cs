@@ -1,12 +1,16 @@
 using System;
+using System.Reflection;
 
 namespace Library.Utils
 {
     public static class VersionHelper
     {
+        /// <summary>
+        /// The executable of the running client, which the update starts again once installed.
+        /// </summary>
         public static string GetCurrentRSPath()
         {
-            throw new NotImplementedException();
+            return Assembly.GetEntryAssembly().Location;
         }
     }
 }

@@ -52,9 +52,9 @@ namespace Module.WPFUI.Framework.UI.ViewModel
                     currentState = newState;
 
                     if (currentState == true) // we just changed to ON
-                        currentStateCount = selectedIOInput.OffThresholdCount;
+                        currentStateCount = (int)selectedIOInput.OffThresholdCount;
                     else
-                        currentStateCount = selectedIOInput.OnThresholdCount;
+                        currentStateCount = (int)selectedIOInput.OnThresholdCount;
 
                 }
             }
@@ -62,9 +62,9 @@ namespace Module.WPFUI.Framework.UI.ViewModel
             {
                 // We got a 'current' state.
                 if (currentState == true)
-                    currentStateCount = selectedIOInput.OffThresholdCount;
+                    currentStateCount = (int)selectedIOInput.OffThresholdCount;
                 else
-                    currentStateCount = selectedIOInput.OnThresholdCount;
+                    currentStateCount = (int)selectedIOInput.OnThresholdCount;
             }
             return currentState ? 1 : 0;
         }

@@ -10,8 +10,11 @@ namespace Module.WPFUI.Framework.UI.ViewModel
     {
         private double CalculateModifiedData(SampleDataValue sample, dynamic selectedIOInput, List<SampleDataValue> allSamples)
         {
-            double result = GetValueFromSample(sample, selectedIOInput);
-            int counts = selectedIOInput.Multiplier;
+            // Passed as object, the input leaves these calls bound at compile time; bound at run
+            // time, the binder would read every member of this class and its bases, WPF types
+            // included.
+            double result = GetValueFromSample(sample, (object)selectedIOInput);
+            int counts = (int)selectedIOInput.Multiplier;
             // Check whether we have enough data points
             if (counts > sample.Position)
             {
@@ -29,7 +32,7 @@ namespace Module.WPFUI.Framework.UI.ViewModel
                     var sampleBefore = allSamples.FirstOrDefault(x => x.Position == sample.Position - i);
                     if (sampleBefore != null)
                     {
-                        result += GetValueFromSample(sampleBefore, selectedIOInput);
+                        result += GetValueFromSample(sampleBefore, (object)selectedIOInput);
                     }
                 }
                 result = result / counts;
