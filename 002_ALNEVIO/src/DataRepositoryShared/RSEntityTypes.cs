@@ -10,7 +10,7 @@ namespace DataRepositoryShared
 
         public static readonly Guid RSClient = new Guid("b5a8ee88-47ac-4d08-b0b6-05ee5587b78d");
 
-        public static readonly Guid RSComment = new Guid("6f1c2a0e-5b3d-4e7a-9c41-2d8e0b7f3a15");
+        public static readonly Guid RSComment = new Guid("cee9affd-ce93-4ab8-bf59-c1dfb6ba155e");
 
         public static readonly Guid RSCustomPage = new Guid("280e7d7f-8977-44b9-88ef-8c04142455e9");
 
