@@ -124,7 +124,7 @@ namespace JaldaVia.Tests
             // type declaring the field); then the base type's method.
             Assert.Equal(new[]
             {
-                ": Section (SingleReference)", ": Terminal (SingleReference)", ": Config value (SingleReference)",
+                ": Section (SingleReference)", ": Terminal (SingleReference)", ": Config value (SingleReference)", ": Power source (SingleReference)",
                 "_BaseTypeID: " + RSEntityTypes.RSProducingUnit, "_EntityTypeID: eb260c02-3a7c-40b0-a0fd-4ce10115bdee",
                 "CycleTime: Double", "Section: Section (SingleReference)", "SerialNumber: String",
                 "FullName(String separator): String"
