@@ -1,5 +1,4 @@
 using System;
-using ALNEVIO.JaldaVia.Data.Client.Model;
 using ALNEVIO.JaldaVia.Framework.UI.Controls;
 
 namespace DataRepositoryShared

@@ -1,5 +1,3 @@
-using System;
-
 namespace DataRepositoryShared.DataStructures
 {
     public interface IKeyValueStore

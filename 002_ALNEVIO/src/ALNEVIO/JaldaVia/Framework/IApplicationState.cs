@@ -1,4 +1,3 @@
-using System;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
 
 namespace ALNEVIO.JaldaVia.Framework

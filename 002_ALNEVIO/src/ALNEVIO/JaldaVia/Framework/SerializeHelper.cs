@@ -1,4 +1,3 @@
-using System;
 using Library.DataProxy.Helpers;
 
 namespace ALNEVIO.JaldaVia.Framework

@@ -1,5 +1,3 @@
-using System;
-
 namespace DataRepositoryShared.Syncronization.RSClient
 {
     public class SyncStatusMessage

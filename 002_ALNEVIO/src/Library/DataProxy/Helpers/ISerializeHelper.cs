@@ -1,5 +1,3 @@
-using System;
-
 namespace Library.DataProxy.Helpers
 {
     public interface ISerializeHelper

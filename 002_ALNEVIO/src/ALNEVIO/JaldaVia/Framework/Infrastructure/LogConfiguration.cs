@@ -1,4 +1,3 @@
-using System;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using NLog;
 using NLog.Config;

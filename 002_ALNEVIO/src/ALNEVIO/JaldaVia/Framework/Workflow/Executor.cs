@@ -1,4 +1,3 @@
-using System;
 using ALNEVIO.JaldaVia.Framework.Scripting;
 using ALNEVIO.JaldaVia.Framework.Workflow.ComponentModel;
 

@@ -1,5 +1,3 @@
-using System;
-
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools
 {
     public interface IRSModule

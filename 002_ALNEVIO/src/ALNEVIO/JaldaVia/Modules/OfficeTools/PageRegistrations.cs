@@ -1,4 +1,3 @@
-using System;
 using ALNEVIO.JaldaVia.Framework;
 using ALNEVIO.JaldaVia.Framework.UI.Controls;
 using ALNEVIO.JaldaVia.Framework.UI.View;
@@ -12,7 +11,6 @@ using ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.View;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.EntityModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report;
-using Microsoft.Practices.Unity;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools
 {

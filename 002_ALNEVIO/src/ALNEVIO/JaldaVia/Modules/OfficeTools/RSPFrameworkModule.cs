@@ -23,7 +23,6 @@ using ALNEVIO.JaldaVia.Modules.OperatorTools;
 using DataRepositoryShared;
 using Library.DataProxy.Helpers;
 using Library.SLLocalStorage;
-using Microsoft.Practices.Unity;
 using Module.WPFUI.Framework.Services;
 using Module.WPFUI.Framework.UI.View;
 using Module.WPFUI.Framework.UI.ViewModel;

@@ -1,4 +1,3 @@
-using System;
 using ALNEVIO.JaldaVia.Framework.UI.Messages;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;

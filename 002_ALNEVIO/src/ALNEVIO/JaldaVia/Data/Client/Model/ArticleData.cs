@@ -1,5 +1,3 @@
-using System;
-
 namespace ALNEVIO.JaldaVia.Data.Client.Model
 {
     /// <summary>

@@ -7,7 +7,6 @@ using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Framework.Services;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
 using DataRepositoryShared;
-using Microsoft.Practices.Unity;
 
 namespace ALNEVIO.JaldaVia.Data.Client.Model
 {

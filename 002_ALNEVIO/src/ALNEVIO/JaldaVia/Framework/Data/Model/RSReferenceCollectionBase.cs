@@ -1,4 +1,3 @@
-using System;
 using System.Collections.ObjectModel;
 
 namespace ALNEVIO.JaldaVia.Framework.Data.Model

@@ -1,5 +1,3 @@
-using System;
-
 namespace ALNEVIO.JaldaVia.Framework.Data.Model
 {
     public class ReportDataItem

@@ -1,5 +1,3 @@
-using System;
-
 namespace ALNEVIO.JaldaVia.Framework.Infrastructure.Event
 {
     public class ContinuousTaskResult

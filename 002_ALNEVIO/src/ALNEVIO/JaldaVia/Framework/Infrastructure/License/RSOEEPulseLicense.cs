@@ -1,4 +1,3 @@
-using System;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 
 namespace ALNEVIO.JaldaVia.Framework.Infrastructure.License

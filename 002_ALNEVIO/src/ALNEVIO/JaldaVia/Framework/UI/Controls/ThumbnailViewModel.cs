@@ -1,7 +1,5 @@
-using System;
 using System.Collections.ObjectModel;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
-using Microsoft.Practices.Unity;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.Controls
 {

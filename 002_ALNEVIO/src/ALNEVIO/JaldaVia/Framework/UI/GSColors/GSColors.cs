@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Media;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.GSColors

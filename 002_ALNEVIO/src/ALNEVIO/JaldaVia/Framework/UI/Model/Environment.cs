@@ -8,7 +8,6 @@ using ALNEVIO.JaldaVia.Framework.Scripting;
 using ALNEVIO.JaldaVia.Framework.Services;
 using ALNEVIO.JaldaVia.Framework.UI.Data;
 using DataRepositoryShared;
-using Microsoft.Practices.Unity;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.Model
 {

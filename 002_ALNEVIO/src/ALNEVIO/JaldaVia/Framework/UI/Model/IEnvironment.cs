@@ -2,11 +2,9 @@ using System;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Framework.Infrastructure;
 using ALNEVIO.JaldaVia.Framework.Infrastructure.License;
-using ALNEVIO.JaldaVia.Framework.Messages;
 using ALNEVIO.JaldaVia.Framework.Scripting;
 using ALNEVIO.JaldaVia.Framework.Services;
 using ALNEVIO.JaldaVia.Framework.UI.Data;
-using Library.SLLocalStorage;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.Model
 {

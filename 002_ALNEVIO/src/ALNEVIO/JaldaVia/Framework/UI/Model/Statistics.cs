@@ -1,4 +1,3 @@
-using System;
 using ALNEVIO.JaldaVia.Framework.Infrastructure;
 using DataRepositoryShared.Syncronization.RSClient;
 

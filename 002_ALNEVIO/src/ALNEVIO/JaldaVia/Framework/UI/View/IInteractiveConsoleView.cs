@@ -1,5 +1,3 @@
-using System;
-
 namespace ALNEVIO.JaldaVia.Framework.UI.View
 {
     public interface IInteractiveConsoleView : IView

@@ -1,5 +1,4 @@
 using System;
-using ALNEVIO.JaldaVia.Framework.UI;
 using ALNEVIO.JaldaVia.Framework.UI.View;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Controls;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Framework.UI.View;
-using Microsoft.Practices.Unity;
 
 namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
 {

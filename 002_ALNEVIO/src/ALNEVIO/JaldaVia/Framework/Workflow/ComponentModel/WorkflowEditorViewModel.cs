@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
@@ -6,7 +5,6 @@ using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using DataRepositoryShared;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.Unity;
 
 namespace ALNEVIO.JaldaVia.Framework.Workflow.ComponentModel
 {

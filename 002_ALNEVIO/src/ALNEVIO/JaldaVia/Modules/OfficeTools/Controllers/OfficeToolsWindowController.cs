@@ -8,7 +8,6 @@ using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.UI.Services;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel;
-using Microsoft.Practices.Unity;
 using Module.WPFUI.Framework.Services;
 using Telerik.Windows.Controls;
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace Module.WPFUI.Framework.UI.ViewModel

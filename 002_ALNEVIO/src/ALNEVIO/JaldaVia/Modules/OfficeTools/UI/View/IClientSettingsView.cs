@@ -1,5 +1,3 @@
-using System;
-
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.View
 {
     public interface IClientSettingsView

@@ -1,4 +1,3 @@
-using System;
 using ALNEVIO.JaldaVia.Framework.UI.View;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.View

@@ -2,7 +2,6 @@ using System;
 using ALNEVIO.JaldaVia.Framework.Infrastructure;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using DataRepositoryShared.Syncronization.RSClient;
-using Microsoft.Practices.Unity;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
 {

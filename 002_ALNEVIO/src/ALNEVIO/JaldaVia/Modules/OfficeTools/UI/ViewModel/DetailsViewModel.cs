@@ -1,11 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.Unity;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
 {

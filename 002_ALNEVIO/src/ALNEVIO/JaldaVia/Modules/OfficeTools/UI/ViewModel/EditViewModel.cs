@@ -4,7 +4,6 @@ using System.Linq;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.Unity;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
 {

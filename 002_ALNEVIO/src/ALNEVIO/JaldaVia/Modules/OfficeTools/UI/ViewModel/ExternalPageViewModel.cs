@@ -1,6 +1,4 @@
-using System;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
-using Microsoft.Practices.Unity;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
 {

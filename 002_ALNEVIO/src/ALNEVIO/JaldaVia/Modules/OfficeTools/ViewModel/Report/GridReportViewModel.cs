@@ -7,7 +7,6 @@ using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report.Filters;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.Unity;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report
 {

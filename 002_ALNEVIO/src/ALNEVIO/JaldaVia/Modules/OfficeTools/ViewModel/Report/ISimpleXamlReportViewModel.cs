@@ -1,4 +1,3 @@
-using System;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report

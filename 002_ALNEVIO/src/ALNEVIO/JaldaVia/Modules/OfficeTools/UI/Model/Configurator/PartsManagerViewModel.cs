@@ -1,4 +1,3 @@
-using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ALNEVIO.JaldaVia.Framework;
@@ -8,7 +7,6 @@ using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.Controllers;
 using DataRepositoryShared;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.Unity;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.Model.Configurator
 {

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Framework.Model;

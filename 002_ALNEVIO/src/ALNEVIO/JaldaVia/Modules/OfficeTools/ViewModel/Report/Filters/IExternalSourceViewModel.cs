@@ -1,5 +1,3 @@
-using System;
-
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report.Filters
 {
     public interface IExternalSourceViewModel
