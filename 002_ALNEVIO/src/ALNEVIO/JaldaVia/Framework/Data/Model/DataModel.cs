@@ -209,7 +209,7 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
                 return null;
             switch ((field.GetField("DataType") as RSProxyItem)?.Caption)
             {
-                case "Integer": return 0L;
+                case "Integer": return 0;
                 case "Double": return 0.0;
                 case "Boolean": return false;
                 case "DateTime": return default(DateTime);
@@ -315,7 +315,7 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
             switch (dataType)
             {
                 case "String": return Convert.ToString(value, CultureInfo.InvariantCulture);
-                case "Integer": return Convert.ToInt64(value, CultureInfo.InvariantCulture);
+                case "Integer": return Convert.ToInt32(value, CultureInfo.InvariantCulture);
                 case "Double": return Convert.ToDouble(value, CultureInfo.InvariantCulture);
                 case "Boolean": return Convert.ToBoolean(value, CultureInfo.InvariantCulture);
                 case "DateTime": return value is DateTime ? value : DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);

@@ -52,9 +52,9 @@ namespace Module.WPFUI.Framework.UI.ViewModel
                     currentState = newState;
 
                     if (currentState == true) // we just changed to ON
-                        currentStateCount = (int)selectedIOInput.OffThresholdCount;
+                        currentStateCount = selectedIOInput.OffThresholdCount;
                     else
-                        currentStateCount = (int)selectedIOInput.OnThresholdCount;
+                        currentStateCount = selectedIOInput.OnThresholdCount;
 
                 }
             }
@@ -62,9 +62,9 @@ namespace Module.WPFUI.Framework.UI.ViewModel
             {
                 // We got a 'current' state.
                 if (currentState == true)
-                    currentStateCount = (int)selectedIOInput.OffThresholdCount;
+                    currentStateCount = selectedIOInput.OffThresholdCount;
                 else
-                    currentStateCount = (int)selectedIOInput.OnThresholdCount;
+                    currentStateCount = selectedIOInput.OnThresholdCount;
             }
             return currentState ? 1 : 0;
         }

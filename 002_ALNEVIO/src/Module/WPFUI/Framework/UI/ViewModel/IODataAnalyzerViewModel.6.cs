@@ -14,7 +14,7 @@ namespace Module.WPFUI.Framework.UI.ViewModel
             // time, the binder would read every member of this class and its bases, WPF types
             // included.
             double result = GetValueFromSample(sample, (object)selectedIOInput);
-            int counts = (int)selectedIOInput.Multiplier;
+            int counts = selectedIOInput.Multiplier;
             // Check whether we have enough data points
             if (counts > sample.Position)
             {
