@@ -108,7 +108,7 @@ namespace Telerik.Windows.Controls
             if (!double.IsNaN(Width)) window.Width = Width;
             if (!double.IsNaN(Height)) window.Height = Height;
             if (Owner != null) window.Owner = Window.GetWindow(Owner);
-            if (Icon is ImageSource icon) window.Icon = icon;
+            window.Icon = Icon as ImageSource ?? (Icon as Image)?.Source;
             window.SetBinding(DataContextProperty, new Binding(nameof(DataContext)) { Source = this });
 
             object content = Content;

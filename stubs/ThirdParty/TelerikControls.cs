@@ -1,5 +1,4 @@
 // Stand-in for Telerik UI for WPF (general controls), which NuGet does not serve here.
-using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -43,14 +42,6 @@ namespace Telerik.Windows.Controls
 
     public class RadGridView : Control
     {
-        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
-            nameof(ItemsSource), typeof(IEnumerable), typeof(RadGridView));
-
-        public IEnumerable ItemsSource
-        {
-            get => (IEnumerable)GetValue(ItemsSourceProperty);
-            set => SetValue(ItemsSourceProperty, value);
-        }
     }
 
     public class RadRichTextBox : Control
@@ -65,8 +56,6 @@ namespace Telerik.Windows.Controls.Animation
         public static readonly DependencyProperty IsAnimationEnabledProperty = DependencyProperty.RegisterAttached(
             "IsAnimationEnabled", typeof(bool), typeof(AnimationManager), new PropertyMetadata(true));
 
-        public static bool GetIsAnimationEnabled(DependencyObject obj) => (bool)obj.GetValue(IsAnimationEnabledProperty);
-
         public static void SetIsAnimationEnabled(DependencyObject obj, bool value) => obj.SetValue(IsAnimationEnabledProperty, value);
     }
 }
@@ -75,22 +64,5 @@ namespace Telerik.Windows.Controls.ChartView
 {
     public class LinearAxis : FrameworkElement
     {
-        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register(
-            nameof(Minimum), typeof(double), typeof(LinearAxis), new PropertyMetadata(0d));
-
-        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register(
-            nameof(Maximum), typeof(double), typeof(LinearAxis), new PropertyMetadata(0d));
-
-        public double Minimum
-        {
-            get => (double)GetValue(MinimumProperty);
-            set => SetValue(MinimumProperty, value);
-        }
-
-        public double Maximum
-        {
-            get => (double)GetValue(MaximumProperty);
-            set => SetValue(MaximumProperty, value);
-        }
     }
 }

@@ -62,7 +62,7 @@ namespace JaldaVia.Client
             shell.Show();
 
             // The start module's item leads to its page as any page or menu item does.
-            Container.Resolve<IMessenger>().Send(new NavigateMessage() { Destination = environment.StartupModuleID, URLType = -1 });
+            Container.Resolve<IMessenger>().Send(new NavigateMessage() { Destination = environment.StartupModuleID });
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using ALNEVIO.JaldaVia.Framework.UI.Controls;
 
 namespace DataRepositoryShared
 {
@@ -54,10 +53,6 @@ namespace DataRepositoryShared
         public static readonly Guid RSStopItem = new Guid("c0f39f76-9e0a-4003-90c0-c92602131abb");
 
         public static readonly Guid RSSystemSettings = new Guid("a15c5ff3-819b-4160-aa3a-939b3cceca38");
-
-        public static readonly Guid RSTerminal = new Guid("7396d12f-9009-4e91-86d6-ab9554ae00c4");
-
-        public static readonly Guid RSUser = new Guid("c561573e-f012-463c-bf03-250d8518a4ba");
 
         /// <summary>
         /// The root of the types whose items are view models as well (IRSViewModelProxyItem).

@@ -13,8 +13,6 @@ namespace DataRepositoryShared.Syncronization
     {
         event EventHandler<ServerVersionChangedEventArgs> ServerVersionChangedEvent;
 
-        string ServerVersion { get; }
-
         /// <summary>
         /// Where the client installer of the server's version is downloaded from.
         /// </summary>

@@ -115,7 +115,16 @@ namespace Library.SLLocalStorage
         public string this[string key]
         {
             get { return _settings.Variables.TryGetValue(key, out var value) ? value : null; }
-            set { _settings.Variables[key] = value; Save(); }
+            set
+            {
+                // Set under the lock the file is written under, so the variables are not changed
+                // while they are being written.
+                lock (_thelock)
+                {
+                    _settings.Variables[key] = value;
+                }
+                Save();
+            }
         }
 
         #endregion

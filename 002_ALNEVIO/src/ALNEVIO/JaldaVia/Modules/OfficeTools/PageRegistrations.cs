@@ -51,11 +51,7 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools
             container.RegisterType<ICustomPageView, CustomPageView>();
 
             // The client's window controller sits in the office tools module's container, where
-            // the screens look for it; the module is made here when the host has not made it.
-            if (!container.IsRegistered<IOfficeToolsModule>())
-            {
-                new OfficeToolsModule(container);
-            }
+            // the screens look for it.
             container.Resolve<IOfficeToolsModule>().Container.RegisterType<IWindowController, OfficeToolsWindowController>();
             // Screens resolved from this container (the Python code editor) find it here.
             if (!container.IsRegistered<IWindowController>())

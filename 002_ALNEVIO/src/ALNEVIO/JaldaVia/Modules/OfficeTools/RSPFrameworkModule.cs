@@ -79,6 +79,10 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools
             if (!container.IsRegistered<IPowerCalculator>())
                 container.RegisterType<IPowerCalculator, PowerCalculator>();
 
+            // OfficeToolsModule registers itself as IOfficeToolsModule.
+            if (!container.IsRegistered<IOfficeToolsModule>())
+                new OfficeToolsModule(container);
+
             var locator = new ViewModelLocator(container);
             container.RegisterInstance(locator);
             container.RegisterInstance<IViewModelLocator>(locator);
@@ -86,7 +90,7 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools
             {
                 RegisterViewModels(locator);
             }
-            catch (Exception e)
+            catch (Exception e) when (e.GetBaseException() is System.IO.FileNotFoundException || e.GetBaseException() is TypeLoadException)
             {
                 // Registering reads the view models' members, some of which are WPF types. Where
                 // WPF is missing (PresentationCore under Mono) the view models stay unregistered.
@@ -98,10 +102,6 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools
             RegisterSingleton<IBannerService, BannerService>();
             RegisterSingleton<IGuidedTourService, GuidedTourService>();
             RegisterSingleton<ICustomViewModelService, CustomViewModelService>();
-
-            // OfficeToolsModule registers itself as IOfficeToolsModule.
-            if (!container.IsRegistered<IOfficeToolsModule>())
-                new OfficeToolsModule(container);
         }
 
         /// <summary>
@@ -115,8 +115,6 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools
             model.Load();
 
             environment.CurrentUserID = userID;
-            if (environment.StartupModuleID == Guid.Empty && Guid.TryParse(environment.LocalSettings?.StartupModule, out Guid startupModule))
-                environment.StartupModuleID = startupModule;
 
             environment.LicenseHandler.Load();
             environment.ProductFeatureHandler.RefreshCaches();

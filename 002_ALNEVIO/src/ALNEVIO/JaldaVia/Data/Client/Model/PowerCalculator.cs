@@ -193,12 +193,26 @@ namespace ALNEVIO.JaldaVia.Data.Client.Model
         private List<DataLogValue> StatusIntervals(List<RSStopItem> stops)
         {
             var intervals = new List<DataLogValue> { new DataLogValue(start, 1) };
-            foreach (var stop in stops)
+            foreach (var stop in stops.OrderBy(x => x.Start))
             {
                 var from = stop.Start > start ? stop.Start : start;
-                if (intervals.Last().Time == from)
-                    intervals.RemoveAt(intervals.Count - 1);
-                intervals.Add(new DataLogValue(from, 0));
+                var last = intervals.Last();
+                // Stopped to the end of the period already: later stops change nothing.
+                if (last.Value == 0)
+                    continue;
+                // A stop that begins before the unit produces again lengthens the one before it.
+                if (intervals.Count > 1 && from <= last.Time)
+                {
+                    if (stop.End <= last.Time)
+                        continue;
+                    intervals.Remove(last);
+                }
+                else
+                {
+                    if (last.Time == from)
+                        intervals.Remove(last);
+                    intervals.Add(new DataLogValue(from, 0));
+                }
                 if (stop.End < end)
                     intervals.Add(new DataLogValue(stop.End, 1));
             }

@@ -19,7 +19,5 @@ namespace ALNEVIO.JaldaVia.Data.Client.Model
         }
 
         public string Reason { get; set; }
-
-        public string Comment { get; set; }
     }
 }

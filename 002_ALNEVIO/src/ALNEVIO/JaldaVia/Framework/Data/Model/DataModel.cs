@@ -121,8 +121,12 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
             proxyItem.Model = this;
             lock (pendingChanges)
             {
-                pendingChanges.RemoveAll(x => x.Item.ID == proxyItem.ID);
-                pendingChanges.Add(new PendingChange { Item = proxyItem, Queued = DateTime.Now });
+                // An item saved again while pending keeps its place, its age and its failure.
+                var pending = pendingChanges.FirstOrDefault(x => x.Item.ID == proxyItem.ID);
+                if (pending == null)
+                    pendingChanges.Add(new PendingChange { Item = proxyItem, Queued = DateTime.Now });
+                else
+                    pending.Item = proxyItem;
             }
             SendSyncStatus();
             SendPendingChanges();
@@ -163,7 +167,7 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
         /// <summary>
         /// The fields the type and its base types declare.
         /// </summary>
-        internal List<RSProxyItem> GetFieldDefinitions(Guid entityTypeID)
+        public List<RSProxyItem> GetFieldDefinitions(Guid entityTypeID)
         {
             return GetTypeChain(entityTypeID).SelectMany(x => x.FieldDefinitions).OfType<RSProxyItem>().ToList();
         }

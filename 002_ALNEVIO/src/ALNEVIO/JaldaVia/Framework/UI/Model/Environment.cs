@@ -87,10 +87,8 @@ namespace ALNEVIO.JaldaVia.Framework.UI.Model
         public bool FrameworkInitialized { get; set; }
 
         /// <summary>
-        /// The items navigated to, the latest last.
+        /// The navigation history: the items navigated to, the latest last.
         /// </summary>
-        public IEnumerable<object> History => history;
-
         public void AddToHistory(object item)
         {
             history.Add(item);

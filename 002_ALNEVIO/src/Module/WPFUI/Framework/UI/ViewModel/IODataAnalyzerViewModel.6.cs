@@ -10,9 +10,7 @@ namespace Module.WPFUI.Framework.UI.ViewModel
     {
         private double CalculateModifiedData(SampleDataValue sample, dynamic selectedIOInput, List<SampleDataValue> allSamples)
         {
-            // Passed as object, the input leaves these calls bound at compile time; bound at run
-            // time, the binder would read every member of this class and its bases, WPF types
-            // included.
+            // Passed as object, so these calls are bound at compile time, not by the run-time binder.
             double result = GetValueFromSample(sample, (object)selectedIOInput);
             int counts = selectedIOInput.Multiplier;
             // Check whether we have enough data points

@@ -1,6 +1,7 @@
 using System;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Utils;
+using DataRepositoryShared;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
 {
@@ -33,7 +34,11 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
             {
                 // Text typed in is converted to the type of the value the field holds.
                 object current = Value;
-                TypeHelper.SetProperty(item, Name, current == null || value == null ? value : Convert.ChangeType(value, current.GetType()));
+                if (current is RSPythonString)
+                    value = new RSPythonString() { Value = value?.ToString() };
+                else if (current is RSXAMLString)
+                    value = new RSXAMLString() { Value = value?.ToString() };
+                TypeHelper.SetProperty(item, Name, current == null || value == null || !(current is IConvertible) ? value : Convert.ChangeType(value, current.GetType()));
             }
         }
     }

@@ -20,8 +20,8 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
             this.environment = environment;
             Item = item;
             NewItem = newItem;
-            Fields = GetFieldDefinitions((IRSProxyItem)environment.Model.GetItem(item.EntityTypeID))
-                .Select(x => new DetailsField(item, (string)x.Caption, (bool)x.IsReference)).ToList();
+            Fields = environment.Model.GetFieldDefinitions(item.EntityTypeID)
+                .Select(x => new DetailsField(item, x.Caption, ((dynamic)x).IsReference == true)).ToList();
             Save = new RelayCommand(() => this.environment.Model.Save(Item));
         }
 
@@ -35,22 +35,5 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
         public List<DetailsField> Fields { get; }
 
         public RelayCommand Save { get; }
-
-        /// <summary>
-        /// The field definitions of an entity type: its own first, then its base types' in turn.
-        /// </summary>
-        public static List<dynamic> GetFieldDefinitions(IRSProxyItem definition)
-        {
-            var fields = new List<dynamic>();
-            while (definition != null)
-            {
-                if (definition.FieldDefinitions != null)
-                {
-                    fields.AddRange(definition.FieldDefinitions);
-                }
-                definition = definition.BaseType;
-            }
-            return fields;
-        }
     }
 }

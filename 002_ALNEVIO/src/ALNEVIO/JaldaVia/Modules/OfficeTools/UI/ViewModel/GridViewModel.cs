@@ -19,7 +19,7 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
         {
             IRSProxyItem definition = environment.Model.GetItem(dataType);
             Caption = definition?.Caption;
-            Columns = new[] { "Caption" }.Concat(DetailsViewModel.GetFieldDefinitions(definition).Select(x => (string)x.Caption)).Distinct().ToList();
+            Columns = new[] { "Caption" }.Concat(environment.Model.GetFieldDefinitions(dataType).Select(x => x.Caption)).Distinct().ToList();
             Items = environment.Model.GetItems(dataType, true).ToList();
         }
 

@@ -3,8 +3,8 @@ using System.Linq;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
-using ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel;
 using DataRepositoryShared;
+using Library.DataProxy.Model;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.EntityModel
 {
@@ -14,10 +14,12 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.EntityModel
     /// </summary>
     public class EntityModelViewModel : ViewModelBase, IEntityModelViewModel
     {
+        private readonly IEnvironment environment;
         private IRSProxyItem selectedDefinition;
 
         public EntityModelViewModel(IUnityContainer container, IEnvironment environment) : base(container)
         {
+            this.environment = environment;
             Definitions = environment.Model.GetItems(RSEntityTypes.RSEntityDefinition, true).Cast<IRSProxyItem>().OrderBy(x => x.Caption).ToList();
         }
 
@@ -37,9 +39,9 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.EntityModel
         /// <summary>
         /// The selected definition's fields, then those of its base types.
         /// </summary>
-        public List<dynamic> Fields
+        public List<RSProxyItem> Fields
         {
-            get { return DetailsViewModel.GetFieldDefinitions(selectedDefinition); }
+            get { return selectedDefinition == null ? new List<RSProxyItem>() : environment.Model.GetFieldDefinitions(selectedDefinition.ID); }
         }
     }
 }

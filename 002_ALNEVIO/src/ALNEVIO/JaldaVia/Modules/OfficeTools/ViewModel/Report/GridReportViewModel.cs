@@ -4,7 +4,6 @@ using System.Linq;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
-using ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report.Filters;
 using GalaSoft.MvvmLight.Command;
 
@@ -93,8 +92,7 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report
             var first = newRows.FirstOrDefault();
             if (first is IRSProxyItem)
             {
-                IRSProxyItem definition = environment.Model.GetItem((first as IRSProxyItem).EntityTypeID);
-                Columns = new[] { "Caption" }.Concat(DetailsViewModel.GetFieldDefinitions(definition).Select(x => (string)x.Caption)).Distinct().ToList();
+                Columns = new[] { "Caption" }.Concat(environment.Model.GetFieldDefinitions((first as IRSProxyItem).EntityTypeID).Select(x => x.Caption)).Distinct().ToList();
             }
             else
             {
