@@ -18,6 +18,15 @@ namespace ServerClientHost
     {
         public static int Main(string[] args)
         {
+            // The component's UI thread (ReportDispatcherHelper) runs for good in the foreground,
+            // so the host ends the process itself when it is done.
+            int exitCode = Run();
+            System.Environment.Exit(exitCode);
+            return exitCode;
+        }
+
+        private static int Run()
+        {
             var container = new UnityContainer();
             container.RegisterInstance<ILog>(new Log());
             var system = new SystemManager(container);

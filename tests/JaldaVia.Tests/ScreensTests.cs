@@ -63,12 +63,26 @@ namespace JaldaVia.Tests
         }
 
         [Fact]
+        public void BannerServiceSendsAndRemovesAMessageOnTheRegisteredBanner()
+        {
+            var container = TestFramework.Boot();
+            container.RegisterInstance<ILocalDataStore>(new LocalDataStore(settingsFile));
+            var banner = new BannerViewModel(container, container.Resolve<IEnvironment>(), container.Resolve<ILocalDataStore>());
+            var banners = container.Resolve<IBannerService>();
+
+            banners.AddBannerMessage("Maintenance at noon", "maintenance", severity: BannerMessageSeverity.Mild);
+            Assert.Equal("Maintenance at noon", banner.CurrentMessage.Message);
+            banners.RemoveBannerMessage("maintenance");
+            Assert.Null(banner.CurrentMessage);
+        }
+
+        [Fact]
         public void TourIsShownOncePerUserAgainAfterResetAndItsStatusIsKeptInTheSettings()
         {
             var container = TestFramework.Boot();
             container.RegisterInstance<ILocalDataStore>(new LocalDataStore(settingsFile));
             var environment = Env(container);
-            var tours = (GuidedTourService)container.Resolve<IGuidedTourService>();
+            var tours = container.Resolve<IGuidedTourService>();
 
             Assert.True(tours.Start(GuidedTour.StartPage));
             Assert.Equal("Start page tour", Tour.ActiveTour.Name);

@@ -61,6 +61,14 @@ namespace JaldaVia.Client
             MainWindow = shell;
             shell.Show();
 
+            // A new server version shows the update screen, unless version checks are disabled.
+            Container.Resolve<IDataStore>().ServerVersionChangedEvent += (sender, args) =>
+            {
+                if (!localSettings.DisableVersionCheck)
+                    Container.Resolve<IDispatcherHelper>().Invoke(() =>
+                        Container.Resolve<IMessenger>().Send(new NavigateMessage() { Destination = Container.Resolve<ViewModelLocator>().Locate<UpdateViewModel>() }));
+            };
+
             // The start module's item leads to its page as any page or menu item does.
             Container.Resolve<IMessenger>().Send(new NavigateMessage() { Destination = environment.StartupModuleID });
         }
