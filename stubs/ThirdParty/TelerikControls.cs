@@ -40,11 +40,11 @@ namespace Telerik.Windows.Controls
         }
     }
 
-    public class RadGridView : Control
+    public class RadGridView : DataGrid
     {
     }
 
-    public class RadRichTextBox : Control
+    public class RadRichTextBox : RichTextBox
     {
     }
 }
