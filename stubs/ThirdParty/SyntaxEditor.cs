@@ -1,6 +1,5 @@
 // Stand-in for Actipro SyntaxEditor for WPF (the editor control), which NuGet does not serve here.
 using System;
-using System.Windows;
 using System.Windows.Controls;
 using ActiproSoftware.Text;
 
@@ -28,15 +27,13 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor
         internal event EventHandler TextChanged;
     }
 
-    /// <summary>A control holding an <see cref="EditorDocument"/>; <see cref="Text"/> follows Document.Text.</summary>
-    public class SyntaxEditor : Control
+    /// <summary>A text box holding an <see cref="EditorDocument"/>; Document.Text follows Text.</summary>
+    public class SyntaxEditor : TextBox
     {
-        public static readonly DependencyProperty TextProperty = DependencyProperty.Register(
-            nameof(Text), typeof(string), typeof(SyntaxEditor),
-            new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnTextChanged));
-
         public SyntaxEditor()
         {
+            AcceptsReturn = true;
+            AcceptsTab = true;
             Document = new EditorDocument();
             Document.TextChanged += (s, e) =>
             {
@@ -46,15 +43,10 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor
 
         public EditorDocument Document { get; }
 
-        public string Text
+        protected override void OnTextChanged(TextChangedEventArgs e)
         {
-            get => (string)GetValue(TextProperty);
-            set => SetValue(TextProperty, value);
-        }
-
-        private static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            ((SyntaxEditor)d).Document.Text = (string)e.NewValue;
+            base.OnTextChanged(e);
+            Document.Text = Text;
         }
     }
 }

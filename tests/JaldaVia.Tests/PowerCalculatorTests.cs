@@ -86,6 +86,15 @@ namespace JaldaVia.Tests
         }
 
         [Fact]
+        public void EachStopOfAUnitIsListedOnceAsTheViewModelAddsUpItsSourcesStops()
+        {
+            var unit = Load(true).ProducingUnitData.Single();
+
+            // The heater and the fan both waste energy during the stop; the heater lists it.
+            Assert.Single(unit.PowerSources.SelectMany(x => x.StopData));
+        }
+
+        [Fact]
         public void WithoutDetailsOnlyTheHourlyFiguresAreMade()
         {
             var data = Load(false);

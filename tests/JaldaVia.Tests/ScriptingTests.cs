@@ -64,6 +64,7 @@ namespace JaldaVia.Tests
             Assert.True(console.ViewResultInGrid);
             Assert.Equal(new[] { "Machine", "Producing unit" }, console.Grids.Select(x => x.Name).OrderBy(x => x));
             Assert.Equal(PressID, ((IRSProxyItem)console.Grids.Single(x => x.Name == "Machine").Data.Single()).ID);
+            Assert.Equal(new[] { "Caption", "SerialNumber", "Section", "CycleTime" }, console.Grids.Single(x => x.Name == "Machine").Columns);
 
             Assert.Equal(script, container.Resolve<InteractiveConsoleViewModel>().PythonEditorViewModel.Python);
 

@@ -150,6 +150,8 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools
             locator.Register<FormsCollectionViewModel, FormsCollectionView>();
             locator.Register<IODataAnalyzerViewModel, IODataAnalyzerView>();
             locator.Register<PowerAnalyzerViewModel, PowerAnalyzerView>();
+            locator.Register<ExportDataViewModel, ExportDataView>();
+            locator.Register<XMLImportViewModel, XMLImportView>();
             PageRegistrations.Register(container, locator);
         }
 

@@ -73,6 +73,10 @@ namespace ALNEVIO.JaldaVia.Data.Client.Model
                 var stops = detailsEnabled ? Stops(unit) : new List<RSStopItem>();
                 var produced = Produced(unit);
                 var sourceData = unitSources.Select(x => Source(x, stops, produced)).ToList();
+                // The view model adds each source's stops to its unit and to the results, so the
+                // unit's stops go with its first source only, the one whose status intervals the
+                // unit shows.
+                sourceData[0].StopData.AddRange(stops);
                 var unitData = new ProducingUnitPowerData
                 {
                     Name = unit.Caption,
@@ -160,7 +164,6 @@ namespace ALNEVIO.JaldaVia.Data.Client.Model
                 .Select(x => new DataLogValue(x.Key, x.Average(v => v.Value))).ToList();
             data.MaxWatt = data.WattValues.Select(x => x.Value).DefaultIfEmpty(0).Max();
             data.LastWatt = data.WattValues.Select(x => x.Value).LastOrDefault();
-            data.StopData.AddRange(stops);
             data.ProductionStatusIntervals = StatusIntervals(stops);
             return data;
         }

@@ -1,4 +1,6 @@
+using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.Helpers;
+using ALNEVIO.JaldaVia.Modules.OfficeTools.UI.View;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
@@ -18,6 +20,14 @@ namespace ALNEVIO.JaldaVia.Framework.UI.View
         public InteractiveConsoleView()
         {
             this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// A result grid shows the fields of its items' entity type, as a grid page does.
+        /// </summary>
+        private void ResultGrid_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            GridPageView.ShowColumns((DataGrid)sender, (e.NewValue as GridDataContainer)?.Columns);
         }
 
         #region IView Members

@@ -18,5 +18,10 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
         public List<Object> Data { get; set; }
 
         public string Name { get; set; }
+
+        /// <summary>
+        /// The field names the grid shows as columns.
+        /// </summary>
+        public List<string> Columns { get; set; }
     }
 }

@@ -340,7 +340,7 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
                                 if (typeof(IRSProxyItem).IsAssignableFrom(first.GetType()))
                                 {
                                     key = environment.Model.GetItem((first as IRSProxyItem).EntityTypeID).Caption;
-                                    grids.Add(new GridDataContainer() { Data = group.ToList(), Name = key });
+                                    grids.Add(new GridDataContainer() { Data = group.ToList(), Name = key, Columns = Modules.OfficeTools.UI.ViewModel.GridViewModel.ColumnsOf(environment.Model, (first as IRSProxyItem).EntityTypeID) });
                                 }
                             }
                             Grids = grids;

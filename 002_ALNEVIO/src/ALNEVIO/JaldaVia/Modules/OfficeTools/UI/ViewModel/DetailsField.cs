@@ -2,6 +2,7 @@ using System;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Utils;
 using DataRepositoryShared;
+using GalaSoft.MvvmLight.Command;
 
 namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
 {
@@ -26,6 +27,11 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
         /// References are shown, not typed in.
         /// </summary>
         public bool IsReadOnly { get; }
+
+        /// <summary>
+        /// Opens a Python or XAML field in its editor; null for the fields that are typed in.
+        /// </summary>
+        public RelayCommand Edit { get; set; }
 
         public object Value
         {

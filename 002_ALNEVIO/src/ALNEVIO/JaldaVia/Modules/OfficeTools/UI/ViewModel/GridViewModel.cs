@@ -19,8 +19,16 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
         {
             IRSProxyItem definition = environment.Model.GetItem(dataType);
             Caption = definition?.Caption;
-            Columns = new[] { "Caption" }.Concat(environment.Model.GetFieldDefinitions(dataType).Select(x => x.Caption)).Distinct().ToList();
+            Columns = ColumnsOf(environment.Model, dataType);
             Items = environment.Model.GetItems(dataType, true).ToList();
+        }
+
+        /// <summary>
+        /// The field names a grid of the type's items shows as columns, the caption first.
+        /// </summary>
+        public static List<string> ColumnsOf(DataModel model, Guid dataType)
+        {
+            return new[] { "Caption" }.Concat(model.GetFieldDefinitions(dataType).Select(x => x.Caption)).Distinct().ToList();
         }
 
         public List<dynamic> Items { get; }

@@ -1,0 +1,6 @@
+namespace ALNEVIO.JaldaVia.Framework.UI.View
+{
+    public interface IXMLImportView : IView
+    {
+    }
+}

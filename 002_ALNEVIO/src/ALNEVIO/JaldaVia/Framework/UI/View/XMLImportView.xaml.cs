@@ -1,0 +1,22 @@
+using System.Windows.Controls;
+
+namespace ALNEVIO.JaldaVia.Framework.UI.View
+{
+    public partial class XMLImportView : UserControl, IXMLImportView
+    {
+        public XMLImportView()
+        {
+            this.InitializeComponent();
+        }
+
+        #region IView Members
+
+        object IView.DataContext
+        {
+            get { return base.DataContext; }
+            set { base.DataContext = value; }
+        }
+
+        #endregion
+    }
+}
