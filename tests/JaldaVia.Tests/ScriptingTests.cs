@@ -120,13 +120,14 @@ namespace JaldaVia.Tests
             var listed = editor.Properties.Select(x => x.PropertyName + ": " + x.DataType).ToList();
 
             // By name: the fields of the type and of its base type, with the back-references of
-            // the fields pointing at the base type (the sample data names none, their type is the
-            // type declaring the field); then the base type's method.
+            // the fields pointing at the base type, each under the name its field gives it (its
+            // type is the type declaring the field); then the base type's method.
             Assert.Equal(new[]
             {
-                ": Section (SingleReference)", ": Terminal (SingleReference)", ": Config value (SingleReference)", ": Power source (SingleReference)",
                 "_BaseTypeID: " + RSEntityTypes.RSProducingUnit, "_EntityTypeID: eb260c02-3a7c-40b0-a0fd-4ce10115bdee",
-                "CycleTime: Double", "Section: Section (SingleReference)", "SerialNumber: String",
+                "ConfigValues: Config value (ManyReference)", "CycleTime: Double", "PowerSources: Power source (ManyReference)",
+                "Section: Section (SingleReference)", "Sections: Section (ManyReference)", "SerialNumber: String",
+                "Terminals: Terminal (ManyReference)",
                 "FullName(String separator): String"
             }, listed);
         }

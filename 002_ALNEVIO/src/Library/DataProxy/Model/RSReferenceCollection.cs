@@ -22,6 +22,9 @@ namespace Library.DataProxy.Model
                 Add(item);
         }
 
+        // Count read as a property, through dynamic too; a call of Count() still finds the base's.
+        public new int Count => Items.Count;
+
         IEnumerator<IRSProxyItem> IEnumerable<IRSProxyItem>.GetEnumerator()
         {
             return Items.Cast<IRSProxyItem>().GetEnumerator();

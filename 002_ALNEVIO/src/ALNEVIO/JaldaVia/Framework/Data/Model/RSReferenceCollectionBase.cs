@@ -7,5 +7,7 @@ namespace ALNEVIO.JaldaVia.Framework.Data.Model
     /// </summary>
     public abstract class RSReferenceCollectionBase : ObservableCollection<dynamic>
     {
+        // x.Count() through dynamic binds to this method; the runtime binder never reaches LINQ's.
+        public new int Count() => base.Count;
     }
 }
