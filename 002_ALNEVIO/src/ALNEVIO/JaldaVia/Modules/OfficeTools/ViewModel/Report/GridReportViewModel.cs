@@ -4,6 +4,7 @@ using System.Linq;
 using ALNEVIO.JaldaVia.Framework.Data.Model;
 using ALNEVIO.JaldaVia.Framework.UI.Model;
 using ALNEVIO.JaldaVia.Framework.UI.ViewModel;
+using ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel;
 using ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report.Filters;
 using GalaSoft.MvvmLight.Command;
 
@@ -92,7 +93,7 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Report
             var first = newRows.FirstOrDefault();
             if (first is IRSProxyItem)
             {
-                Columns = new[] { "Caption" }.Concat(environment.Model.GetFieldDefinitions((first as IRSProxyItem).EntityTypeID).Select(x => x.Caption)).Distinct().ToList();
+                Columns = GridViewModel.ColumnsOf(environment.Model, (first as IRSProxyItem).EntityTypeID);
             }
             else
             {
