@@ -125,9 +125,16 @@ namespace JaldaVia.Tests
             try
             {
                 Directory.SetCurrentDirectory(start);
-                var directory = component.Container.Resolve<ILocalDataStore>().GetLocalDataDirectory();
+                var store = component.Container.Resolve<ILocalDataStore>();
+                var directory = store.GetLocalDataDirectory();
                 Assert.Equal(Path.GetFullPath(Path.Combine(start, "..", "Data", "Local models")), Path.GetFullPath(directory));
                 Assert.True(Directory.Exists(directory));
+
+                // The current installation's folder is the one of the installation the store reports.
+                Assert.Equal(Path.GetFullPath(Path.Combine(start, "..", "Data", "999999")), Path.GetFullPath(store.GetCurrentDataDirectory()));
+                store.SelectedLocalDbPath = "model.rsp";
+                Assert.Equal("model.rsp", store.SelectedLocalDbPath);
+                Assert.True(store.ApplicationGPUEnabled);
             }
             finally
             {

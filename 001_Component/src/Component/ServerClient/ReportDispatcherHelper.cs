@@ -25,6 +25,12 @@ namespace Component.ServerClient
         /// </summary>
         private static bool _first = true;
 
+        /// <summary>
+        /// Set once the UI thread has assigned _disp; every constructor waits for it, so no call
+        /// can reach a null dispatcher.
+        /// </summary>
+        private static readonly ManualResetEvent _dispReady = new ManualResetEvent(false);
+
         public ReportDispatcherHelper(ILog iLog)
         {
             _log = iLog;
@@ -38,14 +44,14 @@ namespace Component.ServerClient
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.Start();
             }
+            _dispReady.WaitOne();
         }
 
         [HandleProcessCorruptedStateExceptions]
         private void ThreadStart()
         {
-            // _disp is set only after the new thread starts, so a call to Invoke that arrives
-            // right after the first constructor can still see null.
             _disp = Dispatcher.CurrentDispatcher;
+            _dispReady.Set();
             // If an action throws out of Dispatcher.Run, the exception is logged and the loop
             // restarts the dispatcher. This keeps the UI thread alive for good, and the 100 ms
             // pause stops a tight loop when the failure repeats.
@@ -153,16 +159,18 @@ namespace Component.ServerClient
             else
                 success = mutex.WaitOne(timeout);
 
-            // Any exception from the action is discarded, so the mutex is always released after a
-            // successful wait.
+            // The mutex is always released after a successful wait; an exception from the action
+            // goes on to the caller.
             if (success)
             {
                 try
                 {
                     action.Invoke();
                 }
-                catch { }
-                mutex.ReleaseMutex();
+                finally
+                {
+                    mutex.ReleaseMutex();
+                }
             }
             else
             {

@@ -260,12 +260,14 @@ namespace Library.ServerClient
                 // once, and then the shared control styles are merged into it.
                 if (System.Windows.Application.Current == null) new System.Windows.Application();
                 var assembly = typeof(RSGrid).Assembly;
-                var stream = assembly.GetManifestResourceStream("Library.GUIControls.g.resources");
-                var resourceReader = new System.Resources.ResourceSet(stream);
-                var stylestream = resourceReader.GetObject("Templates/GUIControlsStyles.xaml", true) as UnmanagedMemoryStream;
+                using (var stream = assembly.GetManifestResourceStream("Library.GUIControls.g.resources"))
+                using (var resourceReader = new System.Resources.ResourceSet(stream))
+                {
+                    var stylestream = resourceReader.GetObject("Templates/GUIControlsStyles.xaml", true) as UnmanagedMemoryStream;
 
-                var resourceDic = XamlReader.Load(stylestream) as System.Windows.ResourceDictionary;
-                System.Windows.Application.Current.Resources.MergedDictionaries.Add(resourceDic);
+                    var resourceDic = XamlReader.Load(stylestream) as System.Windows.ResourceDictionary;
+                    System.Windows.Application.Current.Resources.MergedDictionaries.Add(resourceDic);
+                }
 
             }
             catch (Exception e)
@@ -315,10 +317,12 @@ namespace Library.ServerClient
             for (var index = 0; index < processesByName.Length; index++)
             {
                 processIndexdName = index == 0 ? processName : processName + "#" + index;
-                var processId = new PerformanceCounter("Process", "ID Process", processIndexdName);
-                if (processId.NextValue() == pid)
+                using (var processId = new PerformanceCounter("Process", "ID Process", processIndexdName))
                 {
-                    return processIndexdName;
+                    if (processId.NextValue() == pid)
+                    {
+                        return processIndexdName;
+                    }
                 }
             }
 
@@ -329,8 +333,10 @@ namespace Library.ServerClient
         /// </summary>
         private System.Diagnostics.Process FindPidFromIndexedProcessName(string indexedProcessName)
         {
-            var parentId = new PerformanceCounter("Process", "Creating Process ID", indexedProcessName);
-            return System.Diagnostics.Process.GetProcessById(Convert.ToInt32(parentId.NextValue()));
+            using (var parentId = new PerformanceCounter("Process", "Creating Process ID", indexedProcessName))
+            {
+                return System.Diagnostics.Process.GetProcessById(Convert.ToInt32(parentId.NextValue()));
+            }
         }
 
         private System.Diagnostics.Process GetParentProcess(System.Diagnostics.Process process)
@@ -346,15 +352,17 @@ namespace Library.ServerClient
         {
             string queryString =
                    "SELECT * FROM Win32_Service where ProcessId = " + processId;
-            ManagementObjectSearcher searcher =
-                   new ManagementObjectSearcher(queryString);
-
-            var serviceName = "";
-            foreach (ManagementObject service in searcher.Get())
+            using (ManagementObjectSearcher searcher =
+                   new ManagementObjectSearcher(queryString))
+            using (var services = searcher.Get())
             {
-                serviceName = service["Name"].ToString();
+                var serviceName = "";
+                foreach (ManagementObject service in services)
+                {
+                    serviceName = service["Name"].ToString();
+                }
+                return serviceName;
             }
-            return serviceName;
         }
 
         /// <summary>
@@ -366,7 +374,7 @@ namespace Library.ServerClient
         {
             if (System.Environment.UserInteractive)
             {
-                Process.Start(System.Environment.CurrentDirectory + "\\RSServerLauncher.exe");
+                Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RSServerLauncher.exe"));
                 // Environment.Exit does not return, so the throw after it is reached only if the
                 // exit does not happen.
                 System.Environment.Exit(0);

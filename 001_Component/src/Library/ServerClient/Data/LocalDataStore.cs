@@ -20,9 +20,7 @@ namespace Library.ServerClient.Data
         private static readonly object _thelock = new object();
 
         /// <summary>
-        /// _localSettings and _globalSettings are never assigned in this class. Members that read
-        /// them throw NullReferenceException, except where _localSettings is checked for null
-        /// first.
+        /// Made by the constructor; the local settings hold the installation this store reports.
         /// </summary>
         private Settings _localSettings;
         private GlobalSettings _globalSettings;
@@ -31,6 +29,8 @@ namespace Library.ServerClient.Data
         public LocalDataStore(IUnityContainer container)
         {            
             _container = container;
+            _localSettings = new Settings { StoredInstallationID = StoredInstallationID };
+            _globalSettings = new GlobalSettings();
         }
 
         public string MetaServerAddress
@@ -115,8 +115,7 @@ namespace Library.ServerClient.Data
 
         /// <summary>
         /// Prefers a stored installation id that is not zero and falls back to LastInstallation. It
-        /// throws if neither is set. With the fields never assigned here, _globalSettings is null
-        /// at that point.
+        /// throws if neither is set.
         /// </summary>
         public string GetCurrentDataDirectory()
         {
@@ -212,8 +211,8 @@ namespace Library.ServerClient.Data
         }
 
         /// <summary>
-        /// A fixed installation id is reported. It is not the value used by
-        /// GetCurrentDataDirectory, which reads _localSettings.
+        /// A fixed installation id is reported; the local settings that GetCurrentDataDirectory
+        /// reads are made with it.
         /// </summary>
         public long StoredInstallationID
         {
