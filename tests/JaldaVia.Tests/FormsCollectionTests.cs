@@ -81,9 +81,9 @@ namespace JaldaVia.Tests
             var model = TestFramework.Boot().Resolve<DataModel>();
             dynamic form = model.GetItem(Form);
 
-            // As FormUI does: open the active layout, then read the views of the layout.
+            // As FormUI does: open the active layout, then read its views.
             form.ActiveJayout.Open();
-            var views = form.Jayout.JObject.Views;
+            var views = form.ActiveJayout.JObject.Views;
             var constraint = views[0].Constraints[0];
             var relay = model.GetItem(new Guid(constraint.ID.ToString()));
 

@@ -127,6 +127,28 @@ namespace JaldaVia.Tests
             Assert.True(SpinWait.SpinUntil(() => timings.Items.Count() == 2, 5000));
             Assert.False(SpinWait.SpinUntil(() => timings.Items.Count() > 2, 200));
             Assert.Same(first, timings.Items.First());
+
+            // Two loads that both read the results before the UI thread takes either add each once.
+            var held = new HeldDispatcherHelper();
+            var overlapping = new ExecutionTimingsViewModel(container, environment, held);
+            overlapping.Refresh.Execute(null);
+            Assert.True(SpinWait.SpinUntil(() => { lock (held.Actions) return held.Actions.Count == 3; }, 5000));
+            held.Actions.ForEach(x => x());
+            Assert.Equal(2, overlapping.Items.Count());
+        }
+
+        /// <summary>
+        /// A UI thread that runs what it is handed only when the test runs it.
+        /// </summary>
+        private class HeldDispatcherHelper : IDispatcherHelper
+        {
+            public readonly List<Action> Actions = new List<Action>();
+
+            public void Invoke(Action action)
+            {
+                lock (Actions)
+                    Actions.Add(action);
+            }
         }
 
         [Fact]
@@ -150,11 +172,15 @@ namespace JaldaVia.Tests
             analyzer.PreviousSessionCommand.Execute(null);
             Assert.True(analyzer.CurrentSession.IntervalStart < newest);
             Assert.False(analyzer.PreviousSessionAvailable);
+            // Its z frequency misses the second reading: the shortest series sets the sample count.
+            Assert.True(SpinWait.SpinUntil(() => analyzer.SessionData.Count == 1, 5000));
             analyzer.NextSessionCommand.Execute(null);
             Assert.Equal(newest, analyzer.CurrentSession.IntervalStart);
 
             analyzer.StartSession();
             Guid started = analyzer.CurrentSession.ID;
+            // The new session has no interval yet: its reload fails and ends the fetch.
+            Assert.True(SpinWait.SpinUntil(() => !analyzer.FetchingData, 5000));
             var saved = container.Resolve<IDataStore>().GetItems().Single(x => x.ID == started);
             Assert.Equal(1000, Convert.ToInt32(saved.Values["Samples"]));
         }
@@ -182,6 +208,11 @@ namespace JaldaVia.Tests
             Assert.Equal("Operator tools", ((IRSProxyItem)state.PreferedUIType).Caption);
             settings.TerminalID = new Guid("f9a2d6c0-4b3e-4871-a5c9-1d7e0b8f2a63");
             Assert.Equal("Office tools", ((IRSProxyItem)state.PreferedUIType).Caption);
+
+            // The static instance is one state: a unit set through it is read back through it.
+            object unit = container.Resolve<IDataModel>().GetItem(new Guid("afff4065-47a1-4c17-bad2-2e38ee3c94f9"));
+            ApplicationState.Instance.ProducingUnit = unit;
+            Assert.Same(unit, (object)ApplicationState.Instance.ProducingUnit);
         }
     }
 }

@@ -131,6 +131,10 @@ namespace JaldaVia.Tests
                 "Terminals: Terminal (ManyReference)",
                 "FullName(String separator): String"
             }, listed);
+
+            // A synthetic ID entry has no item to open.
+            editor.SelectedProperty = editor.Properties.Single(x => x.PropertyName == "_EntityTypeID");
+            editor.OpenCommand.Execute(null);
         }
 
         [Fact]

@@ -13,10 +13,12 @@ namespace ALNEVIO.JaldaVia.Framework
         private object _preferedUIType;
         private bool _preferedUITypeSet;
 
+        private static readonly ApplicationState _instance = new ApplicationState();
+
         public static ApplicationState Instance
         {
-            // Each read creates a new, separate instance.
-            get { return new ApplicationState(); }
+            // Every read returns the same instance, so what one caller sets the next one reads.
+            get { return _instance; }
         }
 
         public ApplicationState() { }

@@ -163,9 +163,14 @@ namespace ALNEVIO.JaldaVia.Framework
                         bool? r = dlg.ShowDialog();
                         if (r.HasValue && r.Value)
                         {
-                            // Runs off the UI thread and isn't awaited, so an exception from the
-                            // export stays inside the task and doesn't reach the UI.
-                            Task.Factory.StartNew(() => dataManager.ExportModelToFile(dlg.FileName, new LocalDbMetaData { CreateDate = RSDateTime.Now, CompensateTime = CompensateTime }));
+                            // Runs off the UI thread and isn't awaited; an exception from the
+                            // export is logged and shown back on the UI thread.
+                            Task.Factory.StartNew(() => dataManager.ExportModelToFile(dlg.FileName, new LocalDbMetaData { CreateDate = RSDateTime.Now, CompensateTime = CompensateTime }))
+                                .ContinueWith(t =>
+                                {
+                                    this.environment.Log.Error("Could not export the model to " + dlg.FileName, t.Exception.InnerException, "ExportModel");
+                                    Telerik.Windows.Controls.RadWindow.Alert("Could not export the model: " + t.Exception.InnerException.Message);
+                                }, System.Threading.CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.FromCurrentSynchronizationContext());
                         }
                     });
 
@@ -295,9 +300,12 @@ namespace ALNEVIO.JaldaVia.Framework
             var box = sender as CheckBox;
             var treeItem = box.Tag as TreeViewItem;
             // Deselects the instance and everything ticked beneath it before the children are
-            // dropped, because once removed they can no longer be unticked.
+            // dropped, because once removed they can no longer be unticked. An entity still ticked
+            // at another place in the tree is then selected again.
             DeselectItems(treeItem);
             treeItem.Items.Clear();
+            foreach (TreeViewItem definition in TreeItems)
+                SelectTickedItems(definition);
         }
 
         private TreeViewItem CreateInstanceTreeItem(IRSProxyItem instance)
@@ -349,6 +357,17 @@ namespace ALNEVIO.JaldaVia.Framework
                 {
                     DeselectItems(child);
                 }
+            }
+        }
+
+        private void SelectTickedItems(TreeViewItem item)
+        {
+            foreach (TreeViewItem child in item.Items)
+            {
+                var i = child.Tag as IRSProxyItem;
+                if (i != null && (child.Header as CheckBox)?.IsChecked == true && selectedEntities.FirstOrDefault(s => s.ID == i.ID) == null)
+                    selectedEntities.Add(i);
+                SelectTickedItems(child);
             }
         }
 

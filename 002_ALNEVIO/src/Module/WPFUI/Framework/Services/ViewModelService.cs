@@ -215,9 +215,13 @@ namespace Module.WPFUI.Framework.Services
                         new ParameterOverride("dataType", entity));
                     if (page.Parameters != null && page.Parameters.ContainsKey("SelectedViewSetting"))
                     {
-                        // The stored value must be a boxed Guid; any other type fails the cast and
-                        // ends in the outer catch.
-                        vm.SelectedView = (Guid)page.Parameters["SelectedViewSetting"];
+                        // A stored page parameter is read through its value; the value, or a
+                        // message's own parameter, is a Guid or its text. Anything else ends in the
+                        // outer catch.
+                        object selectedView = page.Parameters["SelectedViewSetting"];
+                        if (selectedView is IRSProxyItem)
+                            selectedView = ((dynamic)selectedView).GetValue();
+                        vm.SelectedView = Guid.Parse(selectedView.ToString());
                     }
                     return vm;
                 }

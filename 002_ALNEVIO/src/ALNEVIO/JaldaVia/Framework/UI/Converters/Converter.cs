@@ -50,11 +50,11 @@ namespace ALNEVIO.JaldaVia.Framework.UI.Converters
 		public static string Convert(object value, object parameter)
 		{
 			// Prefixing only happens when a string parameter is given and the value renders
-			// non-empty. A null value throws here, since ToString is called before any check.
-			if (parameter is string && value.ToString().Length > 0)
+			// non-empty. A null value renders as an empty string.
+			if (parameter is string && value != null && value.ToString().Length > 0)
 				return ALNEVIO.JaldaVia.Framework.UI.Model.Environment.Current.GetLocalPrefixStringAutoUpperCaseDontAddMissing(parameter.ToString(), value.ToString());
 			else
-				return value.ToString();
+				return value?.ToString() ?? "";
 		}
 
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

@@ -281,7 +281,7 @@ namespace ALNEVIO.JaldaVia.Framework.UI.Services
 
             var tour = new Tour()
             {
-                Name = "ReportDashboard Tour",
+                Name = "Settings Tour",
                 ShowNextButtonDefault = false,
                 Steps = new Step[] {
                     new Step("SettingsTour_Start",     "Search for settings", environment.GetLanguageString("SETTINGS_STEP_START", true), "Step1")

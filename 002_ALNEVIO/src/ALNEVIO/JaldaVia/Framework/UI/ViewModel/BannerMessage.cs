@@ -48,9 +48,8 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
 		public BannerMessageSeverity BannerMessageSeverity
 		{
 			get { return bannerMessageSeverity; }
-			// Color and ImagePath derive from severity, so they are notified too. Brush also
-			// derives from severity but is not notified, so a Brush binding keeps its old value.
-			set { if (bannerMessageSeverity != value) { bannerMessageSeverity = value; NotifyPropertyChanged(() => BannerMessageSeverity); NotifyPropertyChanged(() => Color); NotifyPropertyChanged(() => ImagePath); } }
+			// Color, Brush and ImagePath derive from severity, so they are notified too.
+			set { if (bannerMessageSeverity != value) { bannerMessageSeverity = value; NotifyPropertyChanged(() => BannerMessageSeverity); NotifyPropertyChanged(() => Color); NotifyPropertyChanged(() => Brush); NotifyPropertyChanged(() => ImagePath); } }
 		}
 
 		public Color Color

@@ -26,22 +26,25 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
 		}
 
 		/// <summary>
-		/// Shared by every target instance. The list has no locking, so registering or
-		/// unregistering while a log event is written can break the enumeration.
+		/// Shared by every target instance, and locked, so a console can register or unregister
+		/// while a log event is written.
 		/// </summary>
 		static List<InteractiveConsoleViewModel> activeConsoles = new List<InteractiveConsoleViewModel>();
 		public static void RegisterConsole(InteractiveConsoleViewModel console)
 		{
-			activeConsoles.Add(console);
+			lock (activeConsoles)
+				activeConsoles.Add(console);
 		}
 
 		public static void UnregisterConsole(InteractiveConsoleViewModel console)
 		{
-			activeConsoles.Remove(console);
+			lock (activeConsoles)
+				activeConsoles.Remove(console);
 		}
 
 		protected override void Write(LogEventInfo logEvent)
 		{
+			lock (activeConsoles)
 			foreach (var item in activeConsoles)
 			{
 				// Each rendered line gets a trailing newline and goes to every open console, in

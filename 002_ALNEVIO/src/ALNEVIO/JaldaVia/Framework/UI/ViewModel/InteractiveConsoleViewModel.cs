@@ -249,17 +249,23 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
             if (!showObsoloteWarnings && output.Contains("obsolete"))
                 return;
 
-            // The field is appended directly and the change notification is delayed, so a burst of
-            // writes costs one UI refresh instead of one per call.
-            consoleText += output;
+            CancellationTokenSource myWaiter;
+            // Scripts and log events write from several threads, so the text and the pending
+            // refresh are changed under one lock.
+            lock (writeLock)
+            {
+                // The field is appended directly and the change notification is delayed, so a burst of
+                // writes costs one UI refresh instead of one per call.
+                consoleText += output;
 
-            // Each write cancels the previous pending refresh; only the last write in a 100 ms
-            // quiet window raises the notification.
-            waiter.Cancel();
-            waiter = new CancellationTokenSource();
-            // The token is captured locally because the field is replaced on every write, and the
-            // task must test the token it was started with.
-            var myWaiter = waiter;
+                // Each write cancels the previous pending refresh; only the last write in a 100 ms
+                // quiet window raises the notification.
+                waiter.Cancel();
+                waiter = new CancellationTokenSource();
+                // The token is captured locally because the field is replaced on every write, and the
+                // task must test the token it was started with.
+                myWaiter = waiter;
+            }
             Task.Run(() =>
             {
                 //Buffer!
@@ -268,8 +274,9 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
                 {
                     // Once the buffer passes 800 * 1048576 characters (838,860,800), everything
                     // but the latest output is discarded.
-                    if (consoleText.Length > 800 * 1048576)
-                        consoleText = output;
+                    lock (writeLock)
+                        if (consoleText.Length > 800 * 1048576)
+                            consoleText = output;
 
                     // This runs on a pool thread, so the notification goes through the GUI variant
                     // rather than NotifyPropertyChanged.
@@ -328,10 +335,9 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
                         {
                             List<GridDataContainer> grids = new List<GridDataContainer>();
 
-                            // The cast yields null for value-type sequences such as List<int>,
-                            // which throws and leaves the grids unchanged via the empty catch.
-                            // Proxy items are grouped by entity type, other objects by runtime type.
-                            foreach (var group in (data as IEnumerable<object>).GroupBy(x => (x as IRSProxyItem)?.EntityTypeID ?? (object)x.GetType()))
+                            // Value-type sequences such as List<int> are boxed by Cast. Proxy items
+                            // are grouped by entity type, other objects by runtime type.
+                            foreach (var group in (data as IEnumerable).Cast<object>().GroupBy(x => (x as IRSProxyItem)?.EntityTypeID ?? (object)x.GetType()))
                             {
                                 var first = group.First();
                                 string key = first.GetType().Name;
@@ -345,12 +351,17 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
                             }
                             Grids = grids;
 
-                            // The pane only switches to the grid when at least one grid was built;
-                            // otherwise the current view stays.
-                            if (Grids.Count > 0)
-                                ViewResultInGrid = true;
+                            // The pane shows the grid only when at least one grid was built;
+                            // otherwise the text result.
+                            ViewResultInGrid = Grids.Count > 0;
                         }
-                        catch { }
+                        catch
+                        {
+                            // A failed grid build, such as a failed entity lookup, leaves no grid
+                            // of an earlier run behind.
+                            Grids = new List<GridDataContainer>();
+                            ViewResultInGrid = false;
+                        }
                     }
                     else
                     {
@@ -525,5 +536,6 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
         private IGridViewModel gridViewModel;
         private List<GridDataContainer> grids;
         private CancellationTokenSource waiter = new CancellationTokenSource();
+        private readonly object writeLock = new object();
     }
 }

@@ -89,15 +89,17 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
 
             OpenCommand = new RelayCommand<object>(parameter =>
             {
-                // SelectedProperty or its Item may be null here, for example when a
-                // reflection-based member is selected, and the command does not check this.
-                windowController.ShowEditViewPopup(SelectedProperty.Item);
+                // Only a member with an item can be opened; a reflection-based member, a synthetic
+                // ID entry or no selection has none.
+                if (SelectedProperty?.Item != null)
+                    windowController.ShowEditViewPopup(SelectedProperty.Item);
             });
             CopyGuidCommand = new RelayCommand<object>(parameter =>
             {
                 // Item is dynamic, so ID is resolved at runtime. The copied text is the ID's
-                // ToString form.
-                System.Windows.Clipboard.SetText((SelectedProperty.Item).ID.ToString());
+                // ToString form; without an item nothing is copied.
+                if (SelectedProperty?.Item != null)
+                    System.Windows.Clipboard.SetText((SelectedProperty.Item).ID.ToString());
             });
         }
 

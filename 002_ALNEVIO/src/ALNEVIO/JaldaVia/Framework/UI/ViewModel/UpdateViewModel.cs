@@ -50,6 +50,9 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
                     {
                         try
                         {
+                            // A failed or cancelled download installs nothing.
+                            if (e.Error != null || e.Cancelled)
+                                throw e.Error ?? new OperationCanceledException();
                             DownloadFinished = true;
                             CurrentStep = environment.GetLanguageString("INSTALLING_UPDATE:sv-SE|Installerar uppdatering|en-EN|Installing update");
 

@@ -22,15 +22,15 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.View
             {
                 Grid innerGrid = new Grid();
 
-                // For example, Start 20 and End 30 give star widths 20, 30 and 70, so the middle
-                // column takes 30/120 of the width.
+                // For example, Start 20 and End 30 give star widths 20, 10 and 70, so the middle
+                // column takes 10/100 of the width.
                 innerGrid.ColumnDefinitions.Add(new ColumnDefinition
                 {
                     Width = new GridLength((double)item.Start, GridUnitType.Star)
                 });
                 innerGrid.ColumnDefinitions.Add(new ColumnDefinition
                 {
-                    Width = new GridLength((double)item.End, GridUnitType.Star)
+                    Width = new GridLength((double)(item.End - item.Start), GridUnitType.Star)
                 });
                 innerGrid.ColumnDefinitions.Add(new ColumnDefinition
                 {

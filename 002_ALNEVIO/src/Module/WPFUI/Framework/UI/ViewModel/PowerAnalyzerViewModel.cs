@@ -286,7 +286,7 @@ namespace Module.WPFUI.Framework.UI.ViewModel
             }
 
             sumItem.MaxWatt = valueByDate.Count > 0 ? Math.Round(valueByDate.Values.Max(), 2) : 0;
-            sumItem.LastWatt = valueByDate.Count > 0 ? Math.Round(valueByDate.Values.Last(), 2) : 0;
+            sumItem.LastWatt = valueByDate.Count > 0 ? Math.Round(valueByDate[valueByDate.Keys.Max()], 2) : 0;
             sumItem.WattHourThreshold = fromItems.Sum(x => x.WattHourThreshold);
             sumItem.WattThreshold = fromItems.Sum(x => x.WattThreshold);
             sumItem.TotalkWh = fromItems.Sum(x => x.TotalkWh);
@@ -316,12 +316,17 @@ namespace Module.WPFUI.Framework.UI.ViewModel
                 TotalPower = 0;
 
                 var calculator = container.Resolve<IPowerCalculator>();
+                // Only the latest load's results are shown; an earlier load still running is
+                // ignored when it is done, as its totals were reset here.
+                loadingCalculator = calculator;
+                busyCount++;
                 IsBusy = true;
                 // GetPeriod is evaluated before DetailsEnabled in this argument list. So the flag
                 // passed on already reflects the new range.
                 Task.Run(() => calculator.LoadData(selectedStartDate, selectedEndDate, GetPeriod(), DetailsEnabled, LoadTotalDone));
             }
         }
+        IPowerCalculator loadingCalculator;
         DateTime loadTotalDate;
         DateTime loadProductionDate;
         DateTime loadWasteDate;
@@ -331,6 +336,8 @@ namespace Module.WPFUI.Framework.UI.ViewModel
             {
                 try
                 {
+                    if (calculator != loadingCalculator)
+                        return;
                     // This is stamped first so that any later date change compares as newer and
                     // triggers a reload.
                     loadTotalDate = DateTime.Now;
@@ -418,7 +425,7 @@ namespace Module.WPFUI.Framework.UI.ViewModel
                         TotalPowerData.WattValues.Add(new DataLogValue(item.Key, item.Value));
                     }
 
-                    foreach (var item in consumptions)
+                    foreach (var item in consumptions.OrderBy(x => x.Key))
                     {
                         TotalPowerData.KiloWattHourValuesPerHour.Add(new DataLogValue(item.Key, item.Value));
                     }

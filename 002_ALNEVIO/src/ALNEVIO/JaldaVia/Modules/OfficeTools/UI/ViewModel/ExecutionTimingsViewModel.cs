@@ -65,17 +65,17 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
 
         private void LoadData()
         {
-            // Reading the results happens off the UI thread. The collection is changed only inside
-            // the dispatcher call, because it is bound to the view.
+            // Reading the results happens off the UI thread. The collection is read and changed
+            // only inside the dispatcher call, because it is bound to the view.
             Task.Factory.StartNew(() =>
             {
                 var items = _environment.ExecutionResults.GetItems().Cast<dynamic>();
-                // ToDictionary throws on duplicate Ids already in the collection. The snapshot is
-                // taken on the worker thread.
-                var existing = _items.ToDictionary<dynamic, object>(i => i.Id);
 
                 _dispatcher.Invoke(()=>
                 {
+                    // The snapshot is taken on the UI thread, so a load that overlaps another sees
+                    // what the other added.
+                    var existing = _items.ToDictionary<dynamic, object>(i => i.Id);
                     foreach (var i in items)
                     {
                         // Results whose Id is already shown are skipped. With 3 items shown and 5
