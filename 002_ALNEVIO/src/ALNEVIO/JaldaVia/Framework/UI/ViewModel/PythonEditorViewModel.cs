@@ -44,13 +44,14 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
                     ALNEVIO.JaldaVia.Utils.TypeHelper.SetProperty(Item, PropertyName, new RSPythonString { Value = CodeEditor.Python });
                     if (Item is IRSProxyItem)
                         ALNEVIO.JaldaVia.Framework.UI.Model.Environment.Current.Model.Save(Item as IRSProxyItem);
+                    // Closes only when saved, so a failed save keeps the edits open.
+                    CloseWindow();
                 }
                 catch (Exception ex)
                 {
                     _container.Resolve<ILog>().UnhandledException(ex);
                 }
-
-                CloseWindow(); });
+            });
 
             Save = new RelayCommand(() => {
 

@@ -190,8 +190,8 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
             Close = new RelayCommand(() => CloseWindow());
             SaveAndClose = new RelayCommand(() =>
             {
-                SaveXaml();
-                CloseWindow();
+                if (SaveXaml())
+                    CloseWindow();
             });
             Save = new RelayCommand(() =>
             {
@@ -212,7 +212,7 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
         public RelayCommand SaveAndClose { get; set; }
         public RelayCommand Close { get; set; }
 
-        private void SaveXaml()
+        private bool SaveXaml()
         {
             try
             {
@@ -225,13 +225,13 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.UI.ViewModel
                 TypeHelper.SetProperty(Item, PropertyName, xaml);
 
                 if (Item is IRSProxyItem) _environment.Model.Save(Item as IRSProxyItem);
-
+                return true;
             }
             catch (Exception e)
             {
-                // Save failures are logged, not thrown, so SaveAndClose closes the window even
-                // when the save fails.
+                // Save failures are logged, not thrown; SaveAndClose then keeps the window open.
                 _container.Resolve<ILog>().UnhandledException(e, "SaveXaml");
+                return false;
             }
         }
 
