@@ -45,12 +45,12 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
 		protected override void Write(LogEventInfo logEvent)
 		{
 			lock (activeConsoles)
-			foreach (var item in activeConsoles)
-			{
-				// Each rendered line gets a trailing newline and goes to every open console, in
-				// registration order.
-				item.write(Layout.Render(logEvent) + "\n");
-			}
+				foreach (var item in activeConsoles)
+				{
+					// Each rendered line gets a trailing newline and goes to every open console, in
+					// registration order.
+					item.write(Layout.Render(logEvent) + "\n");
+				}
 		}
 
 
