@@ -57,15 +57,15 @@ namespace Module.WPFUI.Framework.UI.ViewModel
         {
             // Both a selected input and a current session are needed to step back; otherwise the
             // result is null and CurrentSession is cleared.
-            if ((dynamic)SelectedIOInput != null)
+            if (SelectedIOInput != null)
             {
-                if ((dynamic)CurrentSession != null)
+                if (CurrentSession != null)
                 {
                     // Returns the newest interval that starts strictly before the current one, or
                     // null when the current session is already the earliest.
-                    return ((IEnumerable<ALNEVIO.JaldaVia.Framework.Data.Model.IRSProxyItem>)(ALNEVIO.JaldaVia.Framework.Data.Model.RSReferenceCollectionBase)((dynamic)selectedIOInterface).DataSampleIntervals)
+                    return ((IEnumerable<ALNEVIO.JaldaVia.Framework.Data.Model.IRSProxyItem>)(ALNEVIO.JaldaVia.Framework.Data.Model.RSReferenceCollectionBase)selectedIOInterface.DataSampleIntervals)
                         .OrderByDescending(x => ((dynamic)x).IntervalStart)
-                            .Where(x => ((dynamic)x).IntervalStart < ((dynamic)CurrentSession).IntervalStart)
+                            .Where(x => ((dynamic)x).IntervalStart < CurrentSession.IntervalStart)
                             .FirstOrDefault();
                 }
             }
@@ -141,7 +141,7 @@ namespace Module.WPFUI.Framework.UI.ViewModel
                 // Starts on the newest interval of the new interface, or null when it has no
                 // intervals yet.
                 CurrentSession =
-                    ((IEnumerable<ALNEVIO.JaldaVia.Framework.Data.Model.IRSProxyItem>)(ALNEVIO.JaldaVia.Framework.Data.Model.RSReferenceCollectionBase)((dynamic)selectedIOInterface).DataSampleIntervals).OrderByDescending(x => ((dynamic)x).IntervalStart).FirstOrDefault();
+                    ((IEnumerable<ALNEVIO.JaldaVia.Framework.Data.Model.IRSProxyItem>)(ALNEVIO.JaldaVia.Framework.Data.Model.RSReferenceCollectionBase)selectedIOInterface.DataSampleIntervals).OrderByDescending(x => ((dynamic)x).IntervalStart).FirstOrDefault();
 
                 NotifyPropertyChangedGUI("IOInputs");
                 NotifyPropertyChangedGUI("SelectedIOInput");

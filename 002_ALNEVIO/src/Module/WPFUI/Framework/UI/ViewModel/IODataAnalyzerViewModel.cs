@@ -50,15 +50,13 @@ namespace Module.WPFUI.Framework.UI.ViewModel
                 // from the most recent recording.
                 if (CurrentSession == null)
                 {
-                    var mr = ((RSReferenceCollectionBase)selectedIOInterface.DataSampleIntervals).OrderByDescending(x => ((dynamic)x).IntervalStart);
-                    return mr.FirstOrDefault();
+                    return ((RSReferenceCollectionBase)selectedIOInterface.DataSampleIntervals).OrderByDescending(x => x.IntervalStart).FirstOrDefault();
                 }
                 else
                 {
                     // Ascending order makes FirstOrDefault pick the interval that starts soonest
                     // after the current one. An interval with the same start is never returned.
-                    var mr = ((RSReferenceCollectionBase)selectedIOInterface.DataSampleIntervals).OrderBy(x => ((dynamic)x).IntervalStart);
-                    return mr.FirstOrDefault(t => ((dynamic)t).IntervalStart > CurrentSession.IntervalStart);
+                    return ((RSReferenceCollectionBase)selectedIOInterface.DataSampleIntervals).OrderBy(x => x.IntervalStart).FirstOrDefault(t => t.IntervalStart > CurrentSession.IntervalStart);
                 }
             }
 
