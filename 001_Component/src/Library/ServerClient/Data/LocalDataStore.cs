@@ -236,7 +236,7 @@ namespace Library.ServerClient.Data
         {
             get
             {
-                return new Guid("0B413A15-1DCE-4E48-8CBB-108102C632D5");
+                return RSInstances.RSSystemServicesUser;
             }
             set { throw new NotImplementedException("Not applicable at server side"); }
         }
