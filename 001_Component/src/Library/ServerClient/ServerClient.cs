@@ -170,8 +170,7 @@ namespace Library.ServerClient
             string timeZone = settings.Where(x => x.Id == new Guid("2007b3f3-515a-4132-b43d-32965e35ed43")).Select(x => x.Value).FirstOrDefault() ?? "";
             if (timeZone != "")
             {
-                var info = TimeZoneInfo.FindSystemTimeZoneById(timeZone);
-                RSDateTime.ServerTimeZone = info;
+                RSDateTime.ServerTimeZone = TimeZoneInfo.FindSystemTimeZoneById(timeZone);
             }
             this._container = system.Container;
 
@@ -184,8 +183,7 @@ namespace Library.ServerClient
         /// </summary>
         public IComponent Clone()
         {
-            var ret = new ServerClient();
-            return ret;
+            return new ServerClient();
         }
 
         /// <summary>

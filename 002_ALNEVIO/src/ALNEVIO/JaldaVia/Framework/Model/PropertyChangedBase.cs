@@ -53,8 +53,7 @@ namespace ALNEVIO.JaldaVia.Framework.Model
             var memberExpression = unaryExpression == null
                                        ? (MemberExpression) propertyExpression.Body
                                        : (MemberExpression) unaryExpression.Operand;
-            string result = memberExpression.Member.Name;
-            return result;
+            return memberExpression.Member.Name;
         }
 
         protected void RemoveAllEventHandlers()

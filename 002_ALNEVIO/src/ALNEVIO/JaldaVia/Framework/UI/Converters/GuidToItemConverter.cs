@@ -30,8 +30,7 @@ namespace ALNEVIO.JaldaVia.Framework.UI.Converters
 						if (Guid.TryParse(value as string, out itemId))
 						{
 							// Wrap current item
-							var myItem = Environment.Current.Model.GetItem(Guid.Empty, itemId);
-							return myItem;
+							return Environment.Current.Model.GetItem(Guid.Empty, itemId);
 						}
 					}
 					// Try as parameter
@@ -41,8 +40,7 @@ namespace ALNEVIO.JaldaVia.Framework.UI.Converters
 						if (Guid.TryParse(parameter as string, out itemId))
 						{
 							// Wrap current item
-							var myItem = Environment.Current.Model.GetItem(Guid.Empty, itemId);
-							return myItem;
+							return Environment.Current.Model.GetItem(Guid.Empty, itemId);
 						}
 					}
 				}

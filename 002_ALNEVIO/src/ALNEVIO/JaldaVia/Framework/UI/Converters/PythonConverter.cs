@@ -44,9 +44,7 @@ namespace ALNEVIO.JaldaVia.Framework.UI.Converters
 					myScope.SetVariable("item", value);
 	
 					// Execute expression
-					var myResult = myHost.ExecuteExpression(python, myScope);
-					
-					return myResult;
+					return myHost.ExecuteExpression(python, myScope);
 
 				}
 

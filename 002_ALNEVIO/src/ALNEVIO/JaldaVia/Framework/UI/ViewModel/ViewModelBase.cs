@@ -254,12 +254,12 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
                         if (_view != null)
                         {
                             // Call View dispose if one is present
-                            var method = ((Object)_view).GetType().GetMethod("Dispose");
+                            var method = _view.GetType().GetMethod("Dispose");
                             if (method != null)
                             {
                                 try
                                 {
-                                    method.Invoke((Object)_view, null);
+                                    method.Invoke(_view, null);
                                 }
                                 catch (Exception ex)
                                 {
