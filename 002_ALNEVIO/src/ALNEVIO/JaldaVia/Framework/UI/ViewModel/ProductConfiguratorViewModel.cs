@@ -73,7 +73,7 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
             // tag RSEntities, on the clipboard. Any existing clipboard text is replaced.
             var elements = environment.ProductFeatureHandler.GetAllElements().ToList();
             var serializer = new XmlSerializer();
-            var dataConverter = new DataConverter(((dynamic)environment.Container.Resolve<DataManager>()).EntityDefinitions, environment.Container.Resolve<ISerializeHelper>());
+            var dataConverter = new DataConverter(environment.Container.Resolve<DataManager>().EntityDefinitions, environment.Container.Resolve<ISerializeHelper>());
             var elementsToExport = dataConverter.UnBoxItems(elements);
 
 
@@ -86,13 +86,13 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
 		{
 		    // Loads a stored script item by a fixed ID and runs its code in a new console scope.
 		    // The environment is passed in as the variable _environment.
-		    dynamic dataModel = environment.Model.GetItem(new Guid("6365be5f-a5b2-4a01-9580-e86ebb54a36c"));
+		    dynamic scriptItem = environment.Model.GetItem(new Guid("6365be5f-a5b2-4a01-9580-e86ebb54a36c"));
 
             var pythonHost = container.Resolve<IPythonHost>();
 		    var scope = pythonHost.CreateConsoleScope();
 
             scope.SetVariable("_environment", environment);
-            dataModel.Python.ExecuteExpression(dataModel.Code.Value, scope);
+            scriptItem.Python.ExecuteExpression(scriptItem.Code.Value, scope);
 		}
 
 

@@ -179,7 +179,7 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
 
         private List<PropertyItem> GetMethods(IRSProxyItem EntityType)
         {
-            var fields = new List<PropertyItem>();
+            var methods = new List<PropertyItem>();
 
             // Two entity types are backed by compiled classes and are shown through reflection.
             // All other types are described by their metadata (Methods, Parameters).
@@ -188,7 +188,7 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
                 var item = new RSOEEDataItem();
                 foreach (MethodInfo mi in item.GetType().GetMethods().Where(x => x.IsPublic).ToList())
                 {
-                    fields.Add(new PropertyItem()
+                    methods.Add(new PropertyItem()
                     {
                         PropertyName = mi.Name
                             + "(" + string.Join(", ", mi.GetParameters().OrderBy(x => x.Position).Select(x => x.ParameterType.ToString() + " " + x.Name).ToList()) + ")"
@@ -202,7 +202,7 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
                 var item = new RSStopItem();
                 foreach (MethodInfo mi in item.GetType().GetMethods().Where(x => x.IsPublic).ToList())
                 {
-                    fields.Add(new PropertyItem()
+                    methods.Add(new PropertyItem()
                     {
                         PropertyName = mi.Name
                             + "(" + string.Join(", ", mi.GetParameters().OrderBy(x => x.Position).Select(x => x.ParameterType.ToString() + " " + x.Name).ToList()) + ")"
@@ -223,7 +223,7 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
                     propertyItem.DataType = method.ReturnDataType?.ToString();
                     propertyItem.Item = method;
 
-                    fields.Add(propertyItem);
+                    methods.Add(propertyItem);
                 }
             }
 
@@ -232,10 +232,10 @@ namespace ALNEVIO.JaldaVia.Framework.UI.ViewModel
             // the type's own members.
             if (EntityType.BaseType != null && EntityType.BaseType != EntityType)
             {
-                fields.AddRange(GetMethods(EntityType.BaseType));
+                methods.AddRange(GetMethods(EntityType.BaseType));
             }
 
-            return fields;
+            return methods;
         }
 
         private List<PropertyItem> GetFields(IRSProxyItem EntityType)
