@@ -139,8 +139,7 @@ namespace Module.WPFUI.Framework.Services
                     // A bare Guid destination is looked up in the model and the message is retried
                     // with the found item. If the lookup yields a proxy item, the first branch
                     // handles it; otherwise the retry falls through to null.
-                    var destinationItem = environment.Model.GetItem(Guid.Empty, (Guid)msg.Destination);
-                    msg.Destination = destinationItem;
+                    msg.Destination = environment.Model.GetItem(Guid.Empty, (Guid)msg.Destination);
                     return GetViewModelFromNavigateMessage(msg);
                 }
             }
@@ -208,7 +207,7 @@ namespace Module.WPFUI.Framework.Services
                 }
                 // For a grid page, URL must hold the entity type Guid; text that is not a Guid
                 // makes the constructor throw and the method return null.
-                if (page.ViewType == (PageType)1)
+                if (page.ViewType == PageType.Grid)
                 {
                     Guid entity = new Guid(page.URL);
                     IGridViewModel vm = container.Resolve<IGridViewModel>(
@@ -225,7 +224,7 @@ namespace Module.WPFUI.Framework.Services
                     }
                     return vm;
                 }
-                else if (page.ViewType == (PageType)14)
+                else if (page.ViewType == PageType.ExternalPage)
                 {
                     IExternalPageViewModel vm = container.Resolve<IExternalPageViewModel>(
                     new ParameterOverride("externalPageURL", page.URL));
@@ -233,14 +232,14 @@ namespace Module.WPFUI.Framework.Services
                     vm.ExternalPageURL = page.URL;
                     return vm;
                 }
-                else if (page.ViewType == (PageType)3)
+                else if (page.ViewType == PageType.Edit)
                 {
                     Guid entity = new Guid(page.URL);
                     var vm = container.Resolve<IEditViewModel>(new ParameterOverride("dataType", entity));
                     vm.ChildView = LoadXaml(page.ViewContent.Value, page.ToString() + " PageID = " + page.ID.ToString());
                     return vm;
                 }
-                else if (page.ViewType == (PageType)4)
+                else if (page.ViewType == PageType.SimpleXamlReport)
                 {
                     ISimpleXamlReportViewModel vm;
                     // An empty URL gives a report with no preloaded items; otherwise URL is a Guid
@@ -259,7 +258,7 @@ namespace Module.WPFUI.Framework.Services
                     vm.ChildView = LoadXaml(page.ViewContent.Value, page.ToString() + " PageID = " + page.ID.ToString());
                     return vm;
                 }
-                else if (page.ViewType == (PageType)11)
+                else if (page.ViewType == PageType.GridReport)
                 {
                     Guid ID;
                     IRSProxyItem viewItem;
@@ -312,38 +311,31 @@ namespace Module.WPFUI.Framework.Services
                         return vm;
                     }
                 }
-                else if (page.ViewType == (PageType)5)
+                else if (page.ViewType == PageType.Messages)
                 {
-                    IMessageViewModel vm = container.Resolve<IMessageViewModel>();
-                    return vm;
+                    return container.Resolve<IMessageViewModel>();
                 }
-                else if (page.ViewType == (PageType)6)
+                else if (page.ViewType == PageType.WorkflowEditor)
                 {
-                    IWorkflowEditorViewModel vm = container.Resolve<IWorkflowEditorViewModel>();
-
-                    return vm;
+                    return container.Resolve<IWorkflowEditorViewModel>();
                 }
-                else if (page.ViewType == (PageType)9)
+                else if (page.ViewType == PageType.EntityModel)
                 {
-                    IEntityModelViewModel vm = container.Resolve<IEntityModelViewModel>();
-
-                    return vm;
+                    return container.Resolve<IEntityModelViewModel>();
                 }
-                else if (page.ViewType == (PageType)7)
+                else if (page.ViewType == PageType.CommunicationDiagnostics)
                 {
-                    ICommunicationDiagnosticsViewModel vm = container.Resolve<ICommunicationDiagnosticsViewModel>();
-                    return vm;
+                    return container.Resolve<ICommunicationDiagnosticsViewModel>();
                 }
-                else if (page.ViewType == (PageType)13)
+                else if (page.ViewType == PageType.InteractiveConsole)
                 {
-                    InteractiveConsoleViewModel vm = container.Resolve<InteractiveConsoleViewModel>();
-                    return vm;
+                    return container.Resolve<InteractiveConsoleViewModel>();
                 }
-                else if (page.ViewType == (PageType)8)
+                else if (page.ViewType == PageType.Thumbnails)
                 {
-                    // Thumbnail pages need MenuID; a null value fails the Guid cast. Each child
+                    // Thumbnail pages need MenuID. Each child
                     // menu's page is built recursively without a toolbar and without cloning.
-                    dynamic menuItem = environment.Model.GetItem(RSEntityTypes.RSMenuItem, (Guid)page.MenuID);
+                    dynamic menuItem = environment.Model.GetItem(RSEntityTypes.RSMenuItem, page.MenuID);
                     ObservableCollection<IViewModelBase> thumbnails = new ObservableCollection<IViewModelBase>();
                     foreach (var p in menuItem.ChildMenus)
                     {
@@ -361,16 +353,15 @@ namespace Module.WPFUI.Framework.Services
                             thumbnails.Add(vm);
                         }
                     }
-                    IThumbnailViewModel tp = container.Resolve<IThumbnailViewModel>(new ParameterOverride("viewItems", thumbnails));
-                    return tp;
+                    return container.Resolve<IThumbnailViewModel>(new ParameterOverride("viewItems", thumbnails));
                 }
-                else if (page.ViewType == (PageType)12)
+                else if (page.ViewType == PageType.XamlDocument)
                 {
                     Guid ID = new Guid(page.URL);
                     IRSProxyItem xamlDocItem = environment.Model.GetItem(Guid.Empty, ID);
                     return container.Resolve<IXamlDocumentViewModel>(new ParameterOverride("item", xamlDocItem));
                 }
-                else if (page.ViewType == (PageType)10 && !string.IsNullOrEmpty(page.URL))
+                else if (page.ViewType == PageType.ViewModel && !string.IsNullOrEmpty(page.URL))
                 {
                     string url = page.URL;
                     // A URL beginning with a dot is taken as relative to the OfficeTools ViewModel
@@ -389,12 +380,11 @@ namespace Module.WPFUI.Framework.Services
                     vmb.MenuItem = environment.Model.GetItem(page.MenuID);
                     return vmb;
                 }
-                else if (page.ViewType == (PageType)15)
+                else if (page.ViewType == PageType.PartsManager)
                 {
-                    IPartsManagerViewModel vm = container.Resolve<IPartsManagerViewModel>();
-                    return vm;
+                    return container.Resolve<IPartsManagerViewModel>();
                 }
-                else if (page.ViewType == (PageType)16)
+                else if (page.ViewType == PageType.Details)
                 {
                     Guid entity = new Guid(page.URL);
                     IRSProxyItem entityStored = environment.Model.GetItem(Guid.Empty, entity);
@@ -404,11 +394,9 @@ namespace Module.WPFUI.Framework.Services
                     var vm = container.Resolve<IViewModelLocator>().Locate<IDetailsViewModel>(item.EntityTypeID.ToString(), new ParameterOverride("item", entityStored), new ParameterOverride("newItem", false));
                     return vm as IViewModelBase;
                 }
-                else if (page.ViewType == (PageType)17)
+                else if (page.ViewType == PageType.Pdf)
                 {
-                    string url = page.URL;
-                    PdfViewModel vm = container.Resolve<PdfViewModel>(new ParameterOverride("url", url));
-                    return vm;
+                    return container.Resolve<PdfViewModel>(new ParameterOverride("url", page.URL));
                 }
                 else
                 {
