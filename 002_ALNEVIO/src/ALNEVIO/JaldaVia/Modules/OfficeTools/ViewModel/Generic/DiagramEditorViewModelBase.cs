@@ -168,8 +168,7 @@ namespace ALNEVIO.JaldaVia.Modules.OfficeTools.ViewModel.Generic
                 // so a combo box can pass any string without error. Any parsed value is accepted,
                 // including zero or negative numbers.
                 var res = 0;
-                bool convResult = Int32.TryParse(value, out res);
-                if (convResult)
+                if (Int32.TryParse(value, out res))
                 {
                     snapValue = res;
                     // Notifies even when the parsed value equals the current one.
