@@ -67,17 +67,17 @@ namespace Module.WPFUI.Framework.UI.ViewModel
                     // Forms for units this terminal does not show are skipped.
                     if (producingUnit != null && FormsCollections.ContainsKey(producingUnit))
                     {
-                        FormsCollection add = FormsCollections[producingUnit];
+                        FormsCollection unitForms = FormsCollections[producingUnit];
 
                         // A zero or null display time keeps the collection's own value rather than
                         // hiding every form.
-                        if (TypeHelper.PropertyExists(producingUnit, "FormsDisplayTime") && producingUnit.FormsDisplayTime != null && producingUnit.FormsDisplayTime != 0) add.FormsDisplayTime = producingUnit.FormsDisplayTime;
+                        if (TypeHelper.PropertyExists(producingUnit, "FormsDisplayTime") && producingUnit.FormsDisplayTime != null && producingUnit.FormsDisplayTime != 0) unitForms.FormsDisplayTime = producingUnit.FormsDisplayTime;
 
                         // Only forms created within the unit's display period are listed, e.g. a
                         // period of 7 keeps forms created after now minus 7 days.
-                        if (producingUnit != null && i.LastCreateDate > DateTime.Now.AddDays(-add.FormsDisplayTime))
+                        if (producingUnit != null && i.LastCreateDate > DateTime.Now.AddDays(-unitForms.FormsDisplayTime))
                         {
-                            add.FormsUIs.Add(new FormUI()
+                            unitForms.FormsUIs.Add(new FormUI()
                             {
                                 FormData = i,
                                 FormID = data.FormID.Value,
