@@ -333,8 +333,8 @@ namespace Module.WPFUI.Framework.Services
                 }
                 else if (page.ViewType == PageType.Thumbnails)
                 {
-                    // Thumbnail pages need MenuID. Each child
-                    // menu's page is built recursively without a toolbar and without cloning.
+                    // Thumbnail pages need MenuID. Each child menu's page is built recursively without a
+                    // toolbar and without cloning.
                     dynamic menuItem = environment.Model.GetItem(RSEntityTypes.RSMenuItem, page.MenuID);
                     ObservableCollection<IViewModelBase> thumbnails = new ObservableCollection<IViewModelBase>();
                     foreach (var p in menuItem.ChildMenus)
